@@ -7,46 +7,8 @@ namespace VOL4_Win
 {
     public partial class MainForm : Form
     {
-        public double[,] v = new double[0, 0];
         public int[] cn = new int[0];
         public int[] bn = new int[0];
-
-        public const double GOSA = 0.0001;       // 誤差
-        public const int DSO = 24;               // ブロック単価件数 DS1～DSO
-
-        public double wd_x;
-        public double wd_y;
-
-        public PopUpForm popf;
-        private ToolStripComboBox ComboUndo;
-        private ToolStripButton ButtonXY;
-        private ToolStripStatusLabel IX_Value;
-        private ToolStripStatusLabel JY_Value;
-        public envData venv;
-        public dcinf vdc;
-        public dsinf vds;
-        public dspinf vdsp;
-        public List<bvdata> vbv = new List<bvdata>();
-        public List<bvdata> vbv3 = new List<bvdata>();
-        public List<stdata> vst = new List<stdata>();
-        public List<atdata> vat = new List<atdata>();
-        public List<ptdata> vukt = new List<ptdata>();
-        public List<hio> vhio = new List<hio>();
-        public List<hio> vhio3 = new List<hio>();
-        public List<hout> vhout = new List<hout>();
-        public List<hout> vhout3 = new List<hout>();
-
-        public static DispColor dClr;            //  ディスプレイ色の構造体
-        // マウス左ボタンが押される時にこれらを保存
-        public static int img_st;
-        public static double wl_x;
-        public static double wl_y;
-        public static double dvc;                // 切土量
-        public static double dxc;
-        public static double dyc;
-        public static double dvb;                // 盛土量
-        public static double dxb;
-        public static double dyb;
 
         /// <summary>
         /// Handles a click while entering block unit prices. A left click picks the block nearest

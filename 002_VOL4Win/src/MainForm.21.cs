@@ -9,8 +9,11 @@ namespace VOL4_Win
     public partial class MainForm : Form
     {
         // calculation of volume for joint in meash(2x2ms)
-        private int vcal2_2(int i1, int j1, int i2, int j2, int kk,out mvdata vm)
+        // v6: marume_spec6 and vmvp (メッシュ土量計算); false: marume, no vmvp (vcal2).
+        // pt: point-centred cell of (i1, j1), all four quarters use its heights (vcal1).
+        private int vcal2_2(int i1, int j1, int i2, int j2, int kk,out mvdata vm, bool v6 = true, bool pt = false)
         {
+            double o = pt ? 0.5 : 0;
             vm = new mvdata();
             vm.i = i1;
             vm.j = j1;
@@ -42,11 +45,11 @@ namespace VOL4_Win
                 for (jj = j1; jj < j1 + 2; jj++)
                 {
                     ii1++;
-                    if (get_kh(ii, jj, out kh) >= 0)
+                    if (get_kh(pt ? i1 : ii, pt ? j1 : jj, out kh) >= 0)
                     {
                         for (i = 0; i < DSO; i++)
                         {
-                            kh.h[i] = marume_spec6(kh.h[i], 0, 10);
+                            kh.h[i] = marume6(kh.h[i], 0, v6);
 
                         }
                         kh_check(ref kh);
@@ -55,8 +58,8 @@ namespace VOL4_Win
                         ip = 0;
                         // Quarter cell of this corner: it starts at the corner offset by half a
                         // step toward (ii, jj) and spans 0.5 in both indices.
-                        ms_to_xy(i1 + (ii - i1) * 0.5, j1 + (jj - j1) * 0.5, out hugo, out migi);
-                        ms_to_xy(i1 + (ii - i1) * 0.5 + 0.5, j1 + (jj - j1) * 0.5 + 0.5, out si, out se);
+                        ms_to_xy(i1 - o + (ii - i1) * 0.5, j1 - o + (jj - j1) * 0.5, out hugo, out migi);
+                        ms_to_xy(i1 - o + (ii - i1) * 0.5 + 0.5, j1 - o + (jj - j1) * 0.5 + 0.5, out si, out se);
                         ws = cut_mesh(kk, hugo, migi, si, se, out xp_w, out yp_w);
                         if (ws > 0)
                         {
@@ -189,7 +192,7 @@ namespace VOL4_Win
             //vertices                 
             mv.aa = vm.aa;
 
-            vm.aa = marume_spec6(vm.aa, 1, 10);
+            vm.aa = marume6(vm.aa, 1, v6);
             if (vm.aa <= 0) return -1;
             double aa1, aa2;
             aa1 = 0; aa2 = 0;
@@ -205,7 +208,7 @@ namespace VOL4_Win
             }
             for (i = 1; i < 20; i++)
             {
-                vm.v[i] = marume_spec6(vm.v[i], 2, 10);
+                vm.v[i] = marume6(vm.v[i], 2, v6);
             }
             // v[15] totals layers 1..14 and v[19] totals 16..18. They are rebuilt here from the
             // rounded parts so that each total equals the sum of what is reported.
@@ -246,7 +249,7 @@ namespace VOL4_Win
             // mnsw == 2 requires all four corners to have data.
             if (vdc.mnsw == 2 && ncut < 4) return -1;
             // mv is kept only for cells with some volume, or whenever kk >= 0.
-            if (vm.v[15] > 0 || vm.v[19] > 0 || kk >= 0)
+            if (v6 && (vm.v[15] > 0 || vm.v[19] > 0 || kk >= 0))
             {
                 vmvp.Add(mv);
             }

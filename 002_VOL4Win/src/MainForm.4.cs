@@ -18,30 +18,7 @@ namespace VOL4_Win
 
 		public double[,] v = new double[500, 20];		// ブロック別土量用、および一時配列
 
-		public const double PAI = 3.141592653589793;	// π
-		public const int DSO = 24;
-
-		private ToolStripStatusLabel Message = null!;
-        private SaveFileDialog saveFileDialog1 = null!;
-
         // 変数
-
-        public envData venv = null!;			// 環境データ
-		public dzinf vdz = null!;               // 図面情報
-		public dcinf vdc = null!;				// 土工情報
-        public dsinf vds = null!;				// 工種情報
-        public List<khdata> vkh = null!;        // 格子点(KH?.CSV)
-		public List<int> vkhc = null!;
-		public List<mvdata> vmv = null!;		// メッシュ別土量(BV?.CSV)
-		public List<mvdata> vmv1 = null!;
-		public List<mvdata> vmv2 = null!;
-		public List<int> vmvc = null!;
-		public List<bvdata> vbv = null!;		// ブロック別土量
-		public List<bvdata> vbv1 = null!;
-		public List<bvdata> vbv2 = null!;
-		public List<ptdata> vkkg = null!;		// 工区
-		public List<ptdata> vpkt = null!;       // 計画境界点(PK?.CSV)
-		public List<lndata> vpkl = null!;		// 計画境界線(PK?.CSV)
 
 		// テキスト読み込み
 

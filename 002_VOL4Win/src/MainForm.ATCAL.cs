@@ -8,54 +8,8 @@ namespace VOL4_Win
 {
 public partial class MainForm : Form
 {
-	public int atcal_switch = 0;
-
-	public double[,] kyori = null;
-	public List<int>[,] keiro = null;
-	public List<int> keiyu = null;
-	public int keiCnt = 0;
-
-	public int cvcnt = 0;
-	public int bvcnt = 0;
-	public block[] cv = null;
-	public block[] bv = null;
-	public double cvsum = 0.0;
-	public double bvsum = 0.0;
-	public double[,] v = null;
-	public double[,] r = null;
-	public int[,] uktc = null;
-	public int[,] uktb = null;
-	public int[] cn = null;
-	public int[] bn = null;
-	public double[,] at_rc = null;
-	public double[,] at_rb = null;
-	public double[,] rbk = null;
-
-	public const double PAI = 3.141592653589793;
-
-	public string atcal_msg = "";
 
 # region [ AUTOCAL ]
-	public List<bvdata> vbvbk = new List<bvdata> { };
-	public List<hio> vhiobk = new List<hio> { };
-	public List<hout> vhoutbk = new List<hout> { };
-
-	public Random rndm = new Random();
-
-	public dcinf vdc = new dcinf();
-
-	public List<bvdata> vbv3 = new List<bvdata> { };	//ブロック(切土)
-	public List<atdata> vat = new List<atdata> { };		//自動運土データ
-
-	public List<ar_drw> avld = new List<ar_drw> { };	//自動計算用線表示データ
-
-	public List<ptdata> vsgt = new List<ptdata> { };	//線形データ(平面線形)
-	public List<ptdata> vukt = new List<ptdata> { };	//迂回点
-	public List<ptdata> vkkg = new List<ptdata> { };	//交角
-
-	public List<lndata> vsgl = new List<lndata> { };	//LINE
-	public List<hio> vhio3 = new List<hio> { };			//法付け(切盛境)
-	public List<hout> vhout3 = new List<hout> { };		//法付け(切土)
 
 	//-----------------------------------------------------------------------------
 	// 自動運土計算

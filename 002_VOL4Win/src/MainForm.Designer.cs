@@ -3,46 +3,6 @@ using System.Collections.Generic;
 
 namespace VOL4_Win {
     public partial class MainForm : System.Windows.Forms.Form {
-        public double[, ] v;
-        /// <summary>
-        /// π
-        /// </summary>
-        public const double PAI = 3.14159265358979323846;
-        public int dsizex;
-        public int dsizey;
-        public int dcentx;
-        public int dcenty;
-        /// <summary>
-        /// 図表示中心値
-        /// </summary>
-        public double vcentx;
-        public double vcenty;
-        /// <summary>
-        /// 図表示中心エリア
-        /// </summary>
-        System.Windows.Forms.PictureBox pictureBox1;
-        public dzinf vdz;
-        public dcinf vdc;
-        public dsinf vds;
-        public dspinf vdsp;
-        public List<mvdata> vmv;
-        public List<mvdata> vmv1;
-        public List<mvdata> vmv2;
-        public List<int> vmvc;
-        public List<bvdata> vbv;
-        public List<bvdata> vbv1;
-        public List<bvdata> vbv2;
-        public List<bvdata> vbv3;
-        public List<ptdata> vsgt;
-        public List<ptdata> vukt;
-        public List<ptdata> vkkt;
-        public List<ptdata> vkkg;
-        public List<ptdata> vpkt;
-        public List<hio> vhio;
-        public List<hio> vhio3;
-        public List<hout> vhout;
-        public List<hout> vhout3;
-        public List<ptdata> vdfrm;
         private void xy_to_mt(double zx, double zy, out double mx, out double my)
         {
             if (vdz.zsw == 1) {

@@ -22,12 +22,9 @@ namespace VOL4_Win
 		public block[] bv;
 		public double cvsum = 0.0;
 		public double bvsum = 0.0;    
-		public double[,] v;
 		public double[,] r;
 		public int[,] uktc;
 		public int[,] uktb;
-		public int[] cn;
-		public int[] bn;
 		public double[,] at_rc;
 		public double[,] at_rb;
 		public double[,] rbk;
@@ -45,7 +42,6 @@ namespace VOL4_Win
 		/// Negative-flow handling: 0 drops the entry, 1 keeps it unchanged, 2 reverses its sign.
 		/// </summary>
 		public int RevErr = 0;        //負流量発生の時のエラー処置: 0:排除 1:そのまま 2:符合反転
-		public string atcal_msg = "";
 
 		public const double GOSA = 0.0001;
 		public const double PAI = 3.141592653589793;
@@ -437,15 +433,6 @@ namespace VOL4_Win
 		private ToolStripMenuItem CMeshV6MenuItem;
 		private ToolStripMenuItem CalSwitchMenuItem;
 
-		public List<bvdata> vbvbk = new List<bvdata>();
-		public List<hio> vhiobk = new List<hio>();
-		public List<hout> vhoutbk = new List<hout>();
-
-		public Random rndm = new Random();
-    
-		public List<atdata> vat;
-		public List<ktdata> vkt;
-    
 		/// <summary>
 		/// Runs the soil-transport pass on the background worker. It returns the number of entries
 		/// left in vat, or 0 without touching any data when atcal_switch is outside 1..2. vat must

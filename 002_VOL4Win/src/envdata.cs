@@ -77,6 +77,7 @@ namespace VOL4_Win
         }
     }
 
+} namespace VOL4_Win.Misc {
     /// <summary>
     /// Holds the drawing settings for the job: the plan scale, how the cross-section sheets are
     /// laid out, the scale choice and where marks and labels go. The copy constructor copies every
@@ -331,6 +332,7 @@ namespace VOL4_Win
     }
 
 
+} namespace VOL4_Win {
     /// <summary>
     /// Holds four integer settings. There are three constructors: all zero, copy, and from explicit
     /// values.
@@ -368,6 +370,7 @@ namespace VOL4_Win
 
     }
 
+} namespace VOL4_Win.Misc {
     /// <summary>
     /// Holds file and reinforcement settings. The two file names default to empty strings, so they
     /// are never null after construction.
@@ -420,6 +423,7 @@ namespace VOL4_Win
         }
     }
 
+} namespace VOL4_Win {
     /// <summary>
     /// Holds a 3-D segment from its start point (sx, sy, sz) to its end point (ex, ey, ez). The
     /// default is a zero-length segment at the origin.
