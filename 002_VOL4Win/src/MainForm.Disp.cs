@@ -198,12 +198,10 @@ namespace VOL4_Win
             pl_disp(g, vukt, null, dClr.Uki_Color, 2, DashStyle.Solid);
         }
 
-        // 表示工区か（at_disp の工区ループと同じ: kno 0 は全工区、工区が無ければ 0 番）
+        // 表示工区か（kno 0 は全工区）
         private bool kno_disp(int k)
         {
-            if (vdsp.kno != 0 && vdsp.kno != k) return false;
-            if (vkkg.Count == 0) return k == 0;
-            return vkkg.Exists(p => p.pn > 0 && p.pn == k);
+            return vdsp.kno == 0 || vdsp.kno == k;
         }
 
         // 搬出(sw 0)／搬入(sw 1)点
@@ -327,13 +325,14 @@ namespace VOL4_Win
             double djc = (vdenv.jcnt % 2 == 0) != c1 ? Math.Ceiling(py - 0.5) : Math.Ceiling(py) - 0.5;
             double[] di = { -1, 1, 1, -1 }, dj = { -1, -1, 1, 1 };
             Point[] pt = new Point[4];
+            int cx, cy;
             for (int k = 0; k < 4; k++)
             {
-                disp_xy(dic + di[k] * vdenv.icnt / 2.0, djc + dj[k] * vdenv.jcnt / 2.0, out pt[k].X, out pt[k].Y, 0);
+                disp_xy(dic + di[k] * vdenv.icnt / 2.0, djc + dj[k] * vdenv.jcnt / 2.0, out cx, out cy, 0);
+                pt[k] = new Point(cx, cy);
             }
             Color clr = sw % 10 == 1 ? dClr.Sel_Color : sw % 10 == 2 ? dClr.Ers_Color : dClr.Mem_Color;
             g.DrawPolygon(new Pen(clr), pt);
-            int cx, cy;
             disp_xy(dic, djc, out cx, out cy, 0);
             Font fnt = new Font("ＭＳ ゴシック", 10, GraphicsUnit.Pixel);
             SizeF sz = g.MeasureString(no.ToString(), fnt);

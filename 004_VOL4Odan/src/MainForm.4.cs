@@ -420,7 +420,7 @@ namespace VOL4_Odan {
 				g.DrawLine ( p, ln, sn, sx2, sy2 );
 
                 double ll2t = 0.0, hh2t = 0.0;
-                int iret = jcal_ktn(lod_ll1, lod_hh1, lod_ll2, lod_hh2, sp_ll, sp_hh,sp_ll1, sp_hh1,  ref ll2t, ref hh2t);
+                int iret = jcal_ktn(lod_ll1, lod_hh1, lod_ll2, lod_hh2, sp_ll, sp_hh,sp_ll1, sp_hh1,  out ll2t, out hh2t);
                 if( iret == 0 || iret == 1)
                 {
                     double dis = (cp_ll - ll2t) * (cp_ll - ll2t) + (cp_hh - hh2t) * (cp_hh - hh2t);
@@ -640,7 +640,7 @@ namespace VOL4_Odan {
                 // When jcal_asi gives 0, the foot of the perpendicular is used. Otherwise the
                 // nearer endpoint's distance is used, so clicks beyond a segment's ends still rank
                 // sensibly.
-                int iret = jcal_asi(dsx0, dsy0, dsx1, dsy1, ll, hh, ref ll2, ref hh2);
+                int iret = jcal_asi(dsx0, dsy0, dsx1, dsy1, ll, hh, out ll2, out hh2);
                 if( iret == 0 )
                 {
                     dsr = (ll2 - ll) * (ll2 - ll) + (hh2 - hh) * (hh2 - hh);
@@ -680,7 +680,7 @@ namespace VOL4_Odan {
                     double dsy1 = PoDan.lh[st][i + 1].hh;
                     double ll2 = 0.0, hh2 = 0.0;
                     double dsr;
-                    int iret = jcal_asi(dsx0, dsy0, dsx1, dsy1, ll, hh, ref ll2, ref hh2);
+                    int iret = jcal_asi(dsx0, dsy0, dsx1, dsy1, ll, hh, out ll2, out hh2);
                     if( iret == 0 )
                     {
                        dsr = (ll2 - ll) * (ll2 - ll) + (hh2 - hh) * (hh2 - hh);
