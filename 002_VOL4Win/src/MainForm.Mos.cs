@@ -660,6 +660,11 @@ namespace VOL4_Win
                 return;
             }
             gai_arr(out kx, out ky, out klr);
+            if (!gai_in(kx, ky, klr, x, y))
+            {
+                MsgBox("計画境界の外を指定しています");
+                return;
+            }
             line_gai_g(dClr.Sel_Color);
             // 表示工区の外周
             foreach (ptdata kg in vkkg)

@@ -100,8 +100,8 @@ namespace VOL4_Win
 		public System.Windows.Forms.Timer timer;
 
 		//ファイル取り扱い用 フラグの定義
-		public int firstFlag = 1;
-		public int viewFlag = 1;    //垂直図フラグ
+		public int firstFlag = 0;
+		public int viewFlag = 0;    //垂直図フラグ
 		public int bgggsw = 0;      //ビット画像　gg方向
 		public int bgkksw = 0;      //ビット画像　kk方向
 		public int bgc = 0;         //ビット画像　初期化

@@ -25,7 +25,7 @@ public class DispTests
         f.vdz.zsw = 2; f.vcentx = 0; f.vcenty = 0; f.vdsp.scl = 1; f.dcentx = 50; f.dcenty = 50;
     }
 
-    Color At(int x, int y) => ((Bitmap)((PictureBox)typeof(MainForm).GetField("pictureBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).Image).GetPixel(x, y);
+    Color At(int x, int y) => bm.GetPixel(x, y);   // the _g routines draw into pictureBox1.Image, which is bm
 
     static void Is(Color want, Color got) => Assert.Equal(want.ToArgb(), got.ToArgb());
 
@@ -43,7 +43,7 @@ public class DispTests
         f.vukt.Add(new ptdata(1, -10, 20));
         f.vdsp.pnsw = 0;
         using (var g = Graphics.FromImage(bm)) f.ukai_disp(g);
-        Is(MainForm.dClr.Uki_Color, bm.GetPixel(40, 30));
+        Is(MainForm.dClr.Uki_Color, At(40, 30));
     }
 
     [Fact]
@@ -72,6 +72,6 @@ public class DispTests
     {
         f.g2.Add(new haikeizu(0, -30, 0, 0, 30, 0));
         using (var g = Graphics.FromImage(bm)) f.genkyoDXF_disp(g, 0);
-        Is(MainForm.dClr.Grd_Color, bm.GetPixel(50, 60));
+        Is(MainForm.dClr.Grd_Color, At(50, 60));
     }
 }
