@@ -713,7 +713,7 @@ namespace VOL4_Win {
             }
             catch (Exception exception)
             {
-                this.MsgBox(exception.Message);
+                MsgBox(exception.Message);
                 return false;
             }
             return true;

@@ -1852,7 +1852,7 @@ namespace VOL4_Win
 
 
             /*キーと全体図*/
-            if (jsw == 0) SetDfile(openFileName);
+            if (jsw == 0) Set_Dfile(openFileName);
             // end_switch is held at 1 while the hole selector is rebuilt and reset to 0
             // afterwards.
             venv.end_switch = 1;

@@ -47,7 +47,7 @@ namespace VOL4_Win
 			}
 			catch
 			{
-				this.MsgBox("[ライセンス認証ユーザーページ]を開けません");
+				MsgBox("[ライセンス認証ユーザーページ]を開けません");
 			}
 			
 			return;

@@ -45,7 +45,7 @@ namespace VOL4_Win
                     at.bn = bv[j].pn;
                     // lt and rt are both taken from the uncorrected r[i, j] before it is
                     // overwritten. They choose the factors from lb and rb further down.
-                    at.lt = MainForm.marume(r[i, j], 3);
+                    at.lt = marume(r[i, j], 3);
                     double za;
                     // Only kinds 0 and 3 carry an elevation on the c side, and kinds 0, 2 and 3 on
                     // the b side. Any other kind counts as elevation 0 in the slope.
@@ -55,7 +55,7 @@ namespace VOL4_Win
                     }
                     else if (at.ck == 3)
                     {
-                        za = MainForm.marume(vhiobk[at.cn].zh, 4);
+                        za = marume(vhiobk[at.cn].zh, 4);
                     }
                     else
                     {
@@ -68,11 +68,11 @@ namespace VOL4_Win
                     }
                     else if (at.bk == 2)
                     {
-                        zb = MainForm.marume(vhoutbk[at.bn].zh, 4);
+                        zb = marume(vhoutbk[at.bn].zh, 4);
                     }
                     else if (at.bk == 3)
                     {
-                        zb = MainForm.marume(vhiobk[at.bn].zh, 4);
+                        zb = marume(vhiobk[at.bn].zh, 4);
                     }
                     else
                     {
@@ -110,7 +110,7 @@ namespace VOL4_Win
                             a = ((zb - za) * 100) / at.lt;
                         }
                     }
-                    at.rt = MainForm.marume(a, 6);
+                    at.rt = marume(a, 6);
                     // ku holds the route points from uktc[i, j] to uktb[i, j], with the
                     // intermediate points from keiro in between. A negative entry on either side
                     // means there is no route, and ku stays empty.

@@ -191,7 +191,11 @@ namespace VOL4_Win
                 out i1, out j1, out i2, out j2)) return;
             List<haikeizu> sg = vdsp2.hsetgk == 0 ? k2 : g2;
             int hk = vdsp2.hsetgk == 0 ? 0 : Math.Max(1, Math.Min(13, vdsp2.dosounog));
-            if (sg.Count > 0 && MsgBoxYN("指定範囲の格子点に高さを付加します。よろしいですか？"))
+            if (sg.Count == 0)
+            {
+                MsgBox("背景図が読み込まれていません");
+            }
+            else if (MsgBoxYN("指定範囲の格子点に高さを付加します。よろしいですか？"))
             {
                 foreach (khdata kh in vkh)
                 {

@@ -198,9 +198,9 @@ namespace VOL4_Win.Misc
             public static bool Check(int Dsw) { return (Call("WebCheck.exe", "/CHK", Args(), Dsw, "W3")); }
         } // WEB
 
-            //---------------------
-            // OPTチェック関連
-            //---------------------
+        //---------------------
+        // OPTチェック関連 (AECPRO.OPT: VOL4_Odan と同じ形式)
+        //---------------------
         public static class haspdata
         {
             public static byte[] KeySn = new byte[16];
@@ -460,7 +460,7 @@ namespace VOL4_Win.Misc
                 return (IV);
             } // func
 
-            } //OPT
+        } //OPT
 
     } // class Protect
 }
