@@ -441,8 +441,8 @@ namespace VOL4_Win
                     {
                         img_st = 0;
                         MessageText("配置する枠の中心を指定して下さい。");
-                        // Confirming the frame number stores it only in venv.vkouku_no. The pn of
-                        // the added frame stays -1 here.
+                        // Confirming the frame number stores it in venv.vkouku_no and in the
+                        // added frame's pn.
                         using (NoSetForm frm = new NoSetForm(this))
                         {
                             frm.venv = new envData(venv);
@@ -452,6 +452,7 @@ namespace VOL4_Win
                             if (frm.ValueChange == 1)
                             {
                                 venv.vkouku_no = frm.kno;
+                                vdfrm[venv.vreturn].pn = frm.kno;
                                 venv.vdtch = 1;
                             }
                             else
