@@ -91,12 +91,13 @@ namespace VOL4_Win
             return false;
         }
 
-        /// <summary>土質行 rows のうち集計対象 (vds.usw = 1) の行だけ Row を作り、tb[n] に入れる。</summary>
-        protected void SoilRows(TextBox[] tb, double[] v, int from, int to)
+        /// <summary>土質行 from..to のうち集計対象 (ds.usw = 1、既定 owner.vds) の行だけ Row を作り、tb[n] に入れる。</summary>
+        protected void SoilRows(TextBox[] tb, double[] v, int from, int to, dsinf ds = null)
         {
+            ds = ds ?? owner.vds;
             for (int n = from; n <= to; n++)
             {
-                if (owner.vds.usw[n] == 1) tb[n] = Row(owner.vds.name[n].Replace("　", "").Replace(" ", ""), v[n].ToString());
+                if (ds.usw[n] == 1) tb[n] = Row(ds.name[n].Replace("　", "").Replace(" ", ""), v[n].ToString());
             }
         }
 

@@ -142,6 +142,15 @@ namespace VOL4_Win
             return t;
         }
 
+        // 表示だけの項目
+        protected Label Info(string name, string label, Func<string> get)
+        {
+            var l = new Label { Name = name, AutoSize = true, Anchor = AnchorStyles.Left };
+            Row(label, l);
+            Bind(() => l.Text = get(), null, null);
+            return l;
+        }
+
         // 選択（値 = 項目番号 + off）
         protected ComboBox Sel(string name, string label, string[] items, Func<int> get, Action<int> set, int off = 0)
         {

@@ -64,7 +64,7 @@ namespace VOL4_Win
         // v[15] = 1..14 の切土計、v[19] = 16..18 の盛土計
         void Move(double[] v, int a, int b, out double vc, out double vb)
         {
-            double w = MainForm.marume(v[a] * pct / 100.0, 2);
+            double w = mf.marume(v[a] * pct / 100.0, 2);
             v[a] -= w;
             v[b] += w;
             v[15] = 0; v[19] = 0;
