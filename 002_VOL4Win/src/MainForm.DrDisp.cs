@@ -85,7 +85,7 @@ namespace VOL4_Win
             else if (n < 5 && n < dr_inf.cnt && dw[n].sw != 0)
             {
                 float y = n == 3 && dw[4].sw != 1 ? 360 : n == 3 ? 280 : 360;
-                using (Pen p = new Pen(n == 3 ? dClr.HYs_Color : dClr.HFn_Color))
+                using (Pen p = new Pen(dClr.HYs_Color))
                 {
                     g.DrawLine(p, 100, y, 300, y);
                 }

@@ -39,14 +39,15 @@ namespace VOL4_Odan
         }
 
         // ファイル名の行（参照ボタン付き）
-        protected TextBox FileRow(string label, bool save, string filter)
+        protected virtual bool SaveFile { get { return true; } }   // 参照で保存ダイアログを使う
+        protected TextBox FileRow(string label, string filter)
         {
             TextBox t = Row(label);
             t.Width -= 60;
             Button b = new Button { Text = "参照", Left = width - 72, Top = t.Top - 1, Width = 57 };
             b.Click += (s, e) =>
             {
-                FileDialog d = save ? (FileDialog)new SaveFileDialog() : new OpenFileDialog();
+                FileDialog d = SaveFile ? (FileDialog)new SaveFileDialog() : new OpenFileDialog();
                 d.Filter = filter;
                 if (t.Text != "") { d.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(t.Text)); d.FileName = Path.GetFileName(t.Text); }
                 if (d.ShowDialog(this) == DialogResult.OK) t.Text = d.FileName;
