@@ -15,7 +15,7 @@ namespace VOL4_Win
     {
         public int ValueChange = 0;
         protected MainForm mf;
-        protected FlowLayoutPanel body = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.LeftToRight, MaximumSize = new Size(960, 0) };
+        protected Panel body = new Panel { AutoSize = true };
         TableLayoutPanel tbl;
         readonly List<Action> loads = new List<Action>();
         readonly List<Func<bool>> checks = new List<Func<bool>>();
@@ -58,6 +58,15 @@ namespace VOL4_Win
         protected override void OnLoad(EventArgs e)
         {
             LoadValues();
+            // 枠を上から並べ、高さ 640 を超えたら右の列へ
+            int x = 0, y = 0, w = 0;
+            foreach (Control c in body.Controls)
+            {
+                if (y > 0 && y + c.Height > 640) { x += w + 6; y = 0; w = 0; }
+                c.Location = new Point(x, y);
+                y += c.Height + 6;
+                w = Math.Max(w, c.Width);
+            }
             base.OnLoad(e);
         }
 
@@ -171,7 +180,7 @@ namespace VOL4_Win
             return c;
         }
 
-        // 表。列見出しの先頭 '#' は数値列、'?' はチェック列。数値列は OK 時に検査する
+        // 表（label の枠に単独で置く）。列見出しの先頭 '#' は数値列、'?' はチェック列。数値列は OK 時に検査する
         protected DataGridView Grid(string name, string label, int w, int h, bool addRows, params string[] cols)
         {
             var g = new DataGridView
@@ -188,7 +197,11 @@ namespace VOL4_Win
                 c.Width = s[0] == '?' ? 50 : s[0] == '#' ? 80 : 120;
                 g.Columns.Add(c);
             }
-            Row(null, g);
+            var gb = new GroupBox { Text = label, AutoSize = true };
+            g.Location = new Point(6, 18);
+            gb.Controls.Add(g);
+            body.Controls.Add(gb);
+            tbl = null;
             Bind(null, () =>
             {
                 g.EndEdit();
@@ -225,7 +238,6 @@ namespace VOL4_Win
 
         public JDosouForm(MainForm owner) : base(owner, "土質条件")
         {
-            Group("土質");
             var g = Grid("vds", "土質", 520, 560, false, "土質名", "?集計", "?展開図", "#切土変化率", "#盛土変化率");
             Bind(() =>
             {
@@ -342,7 +354,6 @@ namespace VOL4_Win
 
         void Band(string title, string name, List<Misc.brinf> l)
         {
-            Group(title);
             var g = Grid(name, title, 320, 260, true, "#開始", "#終了", "#係数");
             Bind(() => { foreach (Misc.brinf b in l) g.Rows.Add(GFmt(b.bs), GFmt(b.be), GFmt(b.bw)); }, null, () =>
             {
@@ -385,7 +396,6 @@ namespace VOL4_Win
 
         public JDraw2Form(MainForm owner) : base(owner, "レイヤ設定")
         {
-            Group("レイヤ");
             var g = Grid("lydata", "レイヤ", 420, 560, false, "#線種", "#線幅", "#色", "#ペン");
             Bind(() =>
             {
