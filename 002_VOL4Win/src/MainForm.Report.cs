@@ -366,9 +366,10 @@ public partial class MainForm : Form
 		w.WriteLine("#L" + prt11(nk + cols.Count, 0));
 	}
 
-	// 分類表 (bs ≦ 値 < be) ごとの件数・切土量・仕事量
+	// 分類表 (bs ≦ 値 < be) ごとの件数・切土量・仕事量 (分類表が空なら書かない)
 	void prn_band(StreamWriter w, string title, List<brinf> bl, List<PrnRec> tr, Func<PrnRec, double> key)
 	{
+		if (bl.Count == 0) return;
 		var rs = new List<PrnRec>();
 		foreach (var b in bl) {
 			var r = new PrnRec { key = new[] { b.bs + "～" + b.be }, v = new double[] { b.bw, 0, 0, 0 } };

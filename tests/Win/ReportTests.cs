@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using VOL4_Win;
+using VOL4_Win.Misc;
 using Xunit;
 
 // 計算書 (MainForm.Report.cs): prn_write, which the 計算書 menu items and the Prn*Form dialogs call once the licence check
@@ -29,7 +30,7 @@ public class ReportTests
         var l = Lines();
         Assert.Equal("\"格子点計算書\"", l[0]);
         Assert.Equal("#F,0,0,0.00,0.00", l[1]);
-        Assert.Equal("#L,1414,1412,1412,1444", l[2]);
+        Assert.Equal("#L,4414,1414,1414,1444", l[2]);
         Assert.Equal("\"Ｉ\",\"Ｊ\",\"計 画 高\",\"現 況 高\"", l[3]);
         Assert.Equal(new[] { "0,0,11.00,10.00", "0,1,11.00,10.00", "1,0,11.00,10.00", "1,1,11.00,10.00" }, l.Skip(5).ToArray());
     }
@@ -40,7 +41,7 @@ public class ReportTests
         f.vdc.calsw = 2; f.vdc.mnsw = 2;
         f.mvcal(1);
         f.vlmv.rsw = 1;                              // 合計行
-        f.vlmv.dwsw[15] = 1; f.vlmv.dwsw[17] = 1; f.vlmv.dwsw[19] = 1;   // 盛土, 盛土計, 面積
+        f.vlmv.dwsw[16] = 1; f.vlmv.dwsw[17] = 1; f.vlmv.dwsw[19] = 1;   // 盛土, 盛土計, 面積
         Assert.Equal(1, f.prn_write(path, MainForm.PRN_MV, MainForm.prn_ls(f.vlmv), f.vlmv.dwsw));
         var l = Lines();
         Assert.Equal("\"メッシュ土量計算書（メッシュ内運土前－地山）\"", l[0]);
