@@ -83,7 +83,7 @@ namespace VOL4_Win
             int n = 0;
             foreach (lndata l in vpkl)
             {
-                if (l.ln <= 0 || l.ls == l.le) continue;
+                if (l.ln <= 0 || l.ls == l.le || l.ls < 0 || l.le < 0 || l.ls >= cnt.Length || l.le >= cnt.Length) continue;
                 cnt[l.ls]++;
                 cnt[l.le]++;
                 n++;

@@ -12,24 +12,27 @@ public class EditDialogTests
 
     public EditDialogTests() { f.init_param(); }
 
-    // runs the steps one per timer tick while `show` blocks (a step may itself block in a message box)
-    static void Drive(Action show, params Action[] steps)
+    // runs the steps one per timer tick while `show` blocks; a second timer answers message boxes (keeping the text in msg)
+    string msg;
+    void Drive(Action show, params Action[] steps)
     {
         int k = 0;
         var t = new Timer { Interval = 50 };
+        var m = new Timer { Interval = 30 };
         t.Tick += (s, e) => { if (k < steps.Length) steps[k++](); };
-        t.Start();
+        m.Tick += (s, e) =>
+        {
+            var b = Application.OpenForms.OfType<MessageBoxEX>().FirstOrDefault(x => !x.InvokeRequired);
+            if (b != null) { msg = b.Controls.OfType<Label>().First().Text; Click(b, "OK"); }
+        };
+        t.Start(); m.Start();
         show();
-        t.Dispose();
+        t.Dispose(); m.Dispose();
     }
 
     static T Open<T>() where T : Form { return Application.OpenForms.OfType<T>().First(x => !x.InvokeRequired); }
     static void Set(Form d, string name, string text) { d.Controls.Find(name, true)[0].Text = text; }
     static void Click(Form d, string text) { d.Controls.OfType<Button>().First(b => b.Text == text).PerformClick(); }
-
-    // closes the open MessageBoxEX and keeps its text
-    string msg;
-    void Msg() { var m = Open<MessageBoxEX>(); msg = m.Controls.OfType<Label>().First().Text; Click(m, "OK"); }
 
     [Fact]
     public void MessageBoxesAnswer()
@@ -49,7 +52,6 @@ public class EditDialogTests
         var d = new KoushiForm(f) { vhensyu = 0, vreturn = -1 };
         Drive(() => d.ShowDialog(),
             () => { Set(d, "Ｉ", "x"); Set(d, "Ｊ", "4"); Set(d, "計画高", "100"); Click(d, "OK"); },
-            Msg,
             () => { Set(d, "Ｉ", "3"); Click(d, "OK"); });
         Assert.Equal("Ｉに整数を入力して下さい。", msg);
         Assert.Equal(1, d.ValueChange);
@@ -65,7 +67,6 @@ public class EditDialogTests
         var d = new BlockForm(f) { vreturn = 0, vpic_sw = 75 };
         Drive(() => d.ShowDialog(),
             () => { Set(d, "土砂", ""); Click(d, "OK"); },
-            Msg,
             () => { Set(d, "土砂", "12.5"); Set(d, "盛土", "3"); Click(d, "OK"); });
         Assert.Equal("土砂を入力して下さい。", msg);
         Assert.Equal(12.5, f.vbv[0].vc);
@@ -86,7 +87,6 @@ public class EditDialogTests
         var d = new HanOutForm(f) { vreturn = 0, vpic_sw = 'B', vhensyu = 0 };
         Drive(() => d.ShowDialog(),
             () => { Set(d, "搬出土量", "abc"); Click(d, "OK"); },
-            Msg,
             () => { Set(d, "搬出土量", "50"); Set(d, "名前", "搬出B"); Click(d, "OK"); });
         Assert.Equal("搬出土量に数値を入力して下さい。", msg);
         Assert.Equal(50, f.vhout3[0].v);
@@ -109,7 +109,6 @@ public class EditDialogTests
         string lt = null;
         Drive(() => d.ShowDialog(),
             () => { lt = d.Controls.Find("運搬距離", true)[0].Text; Set(d, "運搬距離", ""); Click(d, "OK"); },
-            Msg,
             () => { Set(d, "運搬距離", "50"); Set(d, "土砂", "40"); Click(d, "OK"); });
         Assert.Equal("50", lt);                                  // source → destination distance
         Assert.Equal("運搬距離を入力して下さい。", msg);
@@ -125,7 +124,6 @@ public class EditDialogTests
         var d = new XYInputForm(f) { venv = new envData { vpic_sw = 60, vreturn = 0 } };
         Drive(() => d.ShowDialog(),
             () => { Set(d, "Ｘ座標", "a"); Click(d, "OK"); },
-            Msg,
             () => { Set(d, "Ｘ座標", "1.5"); Set(d, "Ｙ座標", "-2"); Click(d, "OK"); });
         Assert.Equal("Ｘ座標に数値を入力して下さい。", msg);
         Assert.Equal(1.5, f.vukt[0].px);

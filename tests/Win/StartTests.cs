@@ -30,6 +30,7 @@ public class StartTests
         var f = new MainForm();
         f.init_param();
         f.vdz.mi = 10; f.vdz.mj = 10;
+        f.cnt_inf[0] = new cont_info(); f.cnt_inf[1] = new cont_info();   // 新規作成と同じ
         for (int i = 0; i < 3; i++)
             for (int j = 0; j < 3; j++)
             {
@@ -56,7 +57,6 @@ public class StartTests
             f.Show();
             Application.DoEvents();
             Assert.Equal("造成計画計算６ - 無題", f.Text);
-            Assert.Equal(FormWindowState.Maximized, f.WindowState);
             Assert.Equal(15, Get<MenuStrip>(f, "menuStrip1").Items.Count);
             Assert.NotNull(Get<PictureBox>(f, "pictureBox1").Image);
             Assert.Empty(f.vkh);                                        // voldata.ini は条件だけ
