@@ -29,10 +29,11 @@ namespace LicenceTests
         static List<string> Boxes(Action f)
         {
             var seen = new List<string>();
+            var before = Application.OpenForms.Cast<Form>().ToList();     // 他のテストが残したフォームは数えない
             var t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
             {
-                foreach (Form b in Application.OpenForms.Cast<Form>().Where(x => !x.InvokeRequired).ToList())
+                foreach (Form b in Application.OpenForms.Cast<Form>().Where(x => !x.InvokeRequired && !before.Contains(x)).ToList())
                 {
                     FieldInfo fi = b.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     seen.Add(fi != null ? (string)fi.GetValue(b) : b.Text);

@@ -9,7 +9,7 @@ namespace VOL4_Win
         static void Main()
         {
             Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
+            Misc.Protect.check_start(Application.StartupPath);   // ライセンスが確認できればメニューを開く
             Application.Run(new MainForm());
         }
     }

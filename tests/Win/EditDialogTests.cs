@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using VOL4_Win;
+using VOL4_Win.Misc;
 using Xunit;
 
 // Message boxes and point/volume editors (issue 10): each dialog is shown modally and driven by a timer;

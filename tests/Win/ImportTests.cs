@@ -13,6 +13,8 @@ public class ImportTests
     MainForm f = new MainForm(), g = new MainForm();
     string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "h11imp" + System.Guid.NewGuid().ToString("N"))).FullName;
 
+    public ImportTests() { f.vdc.kt1 = f.vdc.kt2 = f.vdc.kt3 = f.vdc.kt4 = f.vdc.kt5 = 3; }    // 小数3桁で書く
+
     string Write(string method, params object[] args)
     {
         string fn = Path.Combine(dir, method + ".csv");

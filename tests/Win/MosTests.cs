@@ -203,7 +203,7 @@ public class MosTests
     [Fact]
     public void MeshVolumeShown()
     {
-        var mv = new mvdata { i = 0, j = 0, k = 0, vc = 5, xc = 3, yc = 4, vb = 0 };
+        var mv = new mvdata { i = 0, j = 0, k = 0, vc = 5, xc = 3, yc = -4, vb = 0 };   // on the 100x100 picture (screen y = -Y)
         f.put_mv(mv); f.vmv1.Add(new mvdata(mv)); f.vmv2.Add(new mvdata(mv));
         f.popf = new PopUpForm(f);
         Mode(70, 3);
