@@ -28,6 +28,7 @@ namespace VOL4_Win
             {
                 return;
             }
+            rect_dn = 1;                                                // 範囲指定用: 押下
             Point p1 = Cursor.Position;                                 //マウス座標を取得
             // An active zoom or pan takes every click before the editing mode. zoom_mos gets
             // screen coordinates, while most modes get client coordinates from p2.
@@ -140,6 +141,7 @@ namespace VOL4_Win
             {
                 return;
             }
+            rect_dn = 0;                                                // 範囲指定用: 解放
             Point p1 = Cursor.Position;                                 //マウス座標を取得
             // A zoom_sw above 3 ignores button release, so that state ends only on a press.
             if (zoom_sw > 3)

@@ -204,7 +204,7 @@ namespace VOL4_Win
             venv.vdtch = 1;
             MessageText("");
             main_mnu();
-            mdsp_dat(dsp);
+            mdsp_dat(vdsp.pnsw != 0 && (dsp == 1 || dsp == 2) ? dsp + 6 : dsp);     // 番号表示中の土量は 7, 8
             Cursor = Cursors.WaitCursor;
             screen_disp();
             Cursor = Cursors.Default;

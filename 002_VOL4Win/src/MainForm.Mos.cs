@@ -8,7 +8,7 @@ namespace VOL4_Win
     // 画面マウス操作（pictureBox1 の MouseDown/MouseUp から venv.vpic_sw 毎に呼ばれる）
     public partial class MainForm : Form
     {
-        int rect_dn = 0;        // 範囲指定: 1 = 直前の呼出しがボタン押下（次は解放）
+        int rect_dn = 0;        // 範囲指定: 1 = MouseDown からの呼出し, 0 = MouseUp から
 
         // IX_Value/JY_Value の座標値（括弧付き）。読めなければ false
         private bool mos_xy(out double x, out double y)
@@ -103,8 +103,7 @@ namespace VOL4_Win
             int X, int Y, string name, out int i1, out int j1, out int i2, out int j2)
         {
             double x, y;
-            bool dn = rect_dn == 0;
-            rect_dn = dn ? 1 : 0;
+            bool dn = rect_dn == 1;
             i1 = j1 = i2 = j2 = 0;
             if (Button == MouseButtons.Right)
             {
@@ -118,7 +117,6 @@ namespace VOL4_Win
                 }
                 else
                 {
-                    rect_dn = 0;
                     pictureBox1.Cursor = Cursors.Default;
                     mos_end();
                 }

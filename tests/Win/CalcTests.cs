@@ -1,3 +1,5 @@
+using System.IO;
+using System.Reflection;
 using VOL4_Win;
 using Xunit;
 
@@ -165,5 +167,19 @@ public class CalcTests
         Assert.Equal(0, f.vkt[1].bn);
         Assert.Equal(4, f.vkt[1].vt);
         Assert.Equal(50, f.vkt[1].lt);
+    }
+
+    [Fact]
+    public void BlockCsvKeepsZonesApart()       // ブロック番号は工区ごとに 1 から: CSV入力で別工区の同じ番号を上書きしない
+    {
+        f.vkkg.Add(new ptdata(1, 0, 0)); f.vkkg.Add(new ptdata(2, 0, 0));
+        foreach (int k in new[] { 1, 2 }) { var b = new bvdata { k = k, no = 1 }; b.v[1] = 10 * k; f.vbv.Add(b); }
+        string fn = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+        typeof(MainForm).GetMethod("csv_bv_write", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { fn, 0 });
+        var g = new MainForm();
+        Assert.Equal(2, g.csv_read(4, fn, 2, 0));
+        File.Delete(fn);
+        Assert.Equal(2, g.vbv.Count);
+        Assert.Equal(20, g.vbv[1].v[1]);
     }
 }

@@ -131,6 +131,15 @@ public class MosTests
         Assert.Equal(-1, f.vsgl[0].ln);
     }
 
+    [Fact]
+    public void TypedPointFillsFreeSlot()
+    {
+        f.vsgt.Add(new ptdata(-1, 0, 0));
+        Mode(55, 0); f.venv.vreturn = 0;         // the free slot, as syogaip_chk gives it
+        using (Reply("5")) typeof(MainForm).GetMethod("ButtonXY_Click", NP).Invoke(f, new object[] { null, System.EventArgs.Empty });
+        Assert.Equal(new[] { 1.0, 5, 5 }, new[] { f.vsgt[0].pn, f.vsgt[0].px, f.vsgt[0].py });
+    }
+
     [Theory]
     [InlineData(56)]
     [InlineData(81)]

@@ -129,7 +129,7 @@ namespace VOL4_Win
                         mvdata m = csv_vol(f, 6, type - 4);
                         var b = new bvdata { k = StrToInt(f[0]), no = StrToInt(f[1]), iS = StrToInt(f[2]), jS = StrToInt(f[3]), iE = StrToInt(f[4]), jE = StrToInt(f[5]),
                             aa = m.aa, vc = m.vc, xc = m.xc, yc = m.yc, zc = m.zc, vb = m.vb, xb = m.xb, yb = m.yb, zb = m.zb, v = m.v };
-                        int n = vbv.FindIndex(x => x.no == b.no);
+                        int n = vbv.FindIndex(x => x.no == b.no && x.k == b.k);
                         if (n >= 0 && sw2 == 1) return false;
                         put_bv(n, b);
                         return true;

@@ -69,10 +69,17 @@ namespace VOL4_Win
             double x, y;
             if (!Num(tx, out x) || !Num(ty, out y)) return false;
             int r = venv.vreturn;
-            if (Pts() != null) { Pts()[r].px = x; Pts()[r].py = y; }
+            if (Pts() != null) { Pts()[r].px = x; Pts()[r].py = y; Pts()[r].pn = venv.vkouku_no; }
             else if (venv.vpic_sw == 'B') { owner.vhout[r].xh = owner.vhout3[r].xh = x; owner.vhout[r].yh = owner.vhout3[r].yh = y; }
             else if (venv.vpic_sw == 'C') { owner.vhio[r].xh = owner.vhio3[r].xh = x; owner.vhio[r].yh = owner.vhio3[r].yh = y; }
             return true;
+        }
+
+        // 追加 (vhensyu 0) の取消: 呼出し側が用意した点の枠を空きに戻す
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (ValueChange == 0 && venv.vhensyu == 0 && Pts() != null) { Pts()[venv.vreturn].pn = -1; owner.screen_disp(); }
+            base.OnFormClosed(e);
         }
     }
 }
