@@ -594,6 +594,7 @@ namespace VOL4_Odan
 			wf.odsp = odsp;
 			wf.vds = vds;
 			wf.Owner = this;
+			wf.MouseMove += pictureBox1_MouseMove; wf.MouseDown += pictureBox1_MouseDown;	// WM_NCHITTEST の効かない Mono でも枠の窓のマウスを描画域へ
 			wf.Show();
 			int xx1 = X2Pixel(ozm.WakuX);	// 枠左上座標伏字
 			int yy1 = Y2Pixel(ozm.WakuY);	// 枠左上座標伏字

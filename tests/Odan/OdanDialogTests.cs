@@ -65,6 +65,21 @@ public class OdanDialogTests
         }
     }
 
+    [Fact]
+    public void CsvImportMarksTheDataUnsaved()
+    {
+        string p = Path.Combine(dir, "one.csv");
+        File.WriteAllText(p, "\"No.0\",0,0,10,0,0,0\n,9999.9\n");
+        using (var f = new MainForm())
+        using (var cf = Csv(f))
+        {
+            MainForm.env.vdtch = 0;
+            Assert.Null(cf.Import(p, 0));
+            Assert.Equal(1, MainForm.env.vdtch);
+            MainForm.env.vdtch = 0;
+        }
+    }
+
     static Odan_Dan Dan(string name, double td, params double[][] lines)
     {
         var d = new Odan_Dan { dname = name, td = td };

@@ -129,6 +129,21 @@ public class OdanTests
     }
 
     [Fact]
+    public void SavedFileShowsInTheHistoryMenu()
+    {
+        Answering(() =>
+        {
+            string path = Tmp(".od6");
+            var f = WithSections(Section("A", 0));
+            Assert.True(f.od6_Write(path));
+            f.MenuDsp(0);                                   // the File menu is closed here
+            Assert.StartsWith(path, f.Rereki1MenuItem.Text);
+            Close(f);
+            File.Delete(path);
+        });
+    }
+
+    [Fact]
     public void ConditionsOnlyReadKeepsTheSections()
     {
         Answering(() =>

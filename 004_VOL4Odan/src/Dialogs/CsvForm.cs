@@ -95,6 +95,7 @@ namespace VOL4_Odan
                 else
                     d.lh[line] = x.lh;
             }
+            env.vdtch = 1;
             return null;
         }
 
