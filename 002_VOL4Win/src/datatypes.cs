@@ -203,8 +203,8 @@ namespace VOL4_Win
     public class cont_info
     {
         public double Size;
-        public double Msh1;                         //  等高線間隔
-        public double Msh2;                         //  標高ラベル間隔
+        public double Msh1;                         //  計曲線間隔
+        public double Msh2;                         //  等高線間隔
         public double From;
         public double To;
 

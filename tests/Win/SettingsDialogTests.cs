@@ -123,6 +123,18 @@ public class SettingsDialogTests
         Assert.Equal(1, f.vdsp2.ggsw);
     }
 
+    // 工区番号がコンボの項目番号と違っても、表示設定の OK で工区はそのまま
+    [Fact]
+    public void DisplayOptionKeepsKouku()
+    {
+        f.vkkg.Add(new ptdata(5, 0, 0));
+        f.KoukuCombo.Items.Add("5");
+        f.KoukuCombo.SelectedIndex = 1;
+        Drive<DispOptionForms>("DOptionMenuItem_Click", d => Assert.True(d.OkClick()));
+        Assert.Equal(5, f.vdsp.kno);
+        Assert.Equal(1, f.KoukuCombo.SelectedIndex);
+    }
+
     [Fact]
     public void ToolsOk()
     {

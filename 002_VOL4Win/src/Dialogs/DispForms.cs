@@ -53,11 +53,12 @@ namespace VOL4_Win
             Group("表示データ");
             Chk("pnsw", "番号表示", () => vdsp.pnsw, v => vdsp.pnsw = v);
             Sel("data", "表示データ", dnm, Data, SetData);    // pnsw の後に格納
-            // 工区・運土グループは画面上部のコンボの項目番号（呼出し側がその番号を選び直す）
+            // 工区・運土グループは画面上部のコンボの項目番号（呼出し側がその番号を選び直す）。
+            // 工区コンボは一旦選択を外すので、選び直しで必ず ComboKouku_SelectedIndexChanged が kno を工区番号に戻す
             var ck = new List<string>();
             foreach (object o in owner.KoukuCombo.Items) ck.Add(o.ToString());
             int k0 = owner.KoukuCombo.SelectedIndex;
-            Sel("kno", "工区", ck.ToArray(), () => k0, v => { if (v != k0) vdsp.kno = v; });
+            Sel("kno", "工区", ck.ToArray(), () => k0, v => { vdsp.kno = v; owner.KoukuCombo.SelectedIndex = -1; });
             if (owner.UndoCombo.Items.Count > 0)
             {
                 var cu = new List<string>();
