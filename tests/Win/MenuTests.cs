@@ -40,24 +40,7 @@ public class MenuTests
         Call("pictureBox1_MouseUp", null, e);
     }
 
-    // answers the next dialogs: text into their text boxes, then はい/OK
-    static Timer Reply(string text = "")
-    {
-        var t = new Timer { Interval = 50 };
-        t.Tick += (s, e) =>
-        {
-            foreach (Form d in Application.OpenForms.Cast<Form>().Where(d => d.Modal).ToList())
-            {
-                foreach (var tb in d.Controls.OfType<TextBox>()) tb.Text = text;
-                var ok = d.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.Yes || b.DialogResult == DialogResult.OK
-                    || b.Text.StartsWith("はい") || b.Text.StartsWith("OK"));
-                if (ok != null) ok.PerformClick();
-                else { d.GetType().GetField("Result")?.SetValue(d, true); d.DialogResult = DialogResult.OK; }
-            }
-        };
-        t.Start();
-        return t;
-    }
+    static Timer Reply(string text = "") => MosTests.Reply(text);   // answers the next dialogs
 
     void Kh(int i, int j, double plan, double ground)
     {

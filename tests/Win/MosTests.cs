@@ -40,7 +40,7 @@ public class MosTests
     void Click(double x, double y, MouseButtons b = MouseButtons.Left) { At(x, y); Mouse("Down", b); Mouse("Up", b); }
 
     // answers the next dialogs: text into their text boxes, then はい/OK
-    static Timer Reply(string text = "")
+    internal static Timer Reply(string text = "")
     {
         var t = new Timer { Interval = 50 };
         t.Tick += (s, e) =>
