@@ -94,13 +94,13 @@ namespace VOL4_Win
             if (!ok) PChangeMenuItem.Enabled = false;
         }
 
-        // 工区の選択
+        // 工区の選択（一覧の作り直しで「全体」だけの間は、表示工区を変えない）
         private void ComboKouku_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (venv.end_switch == 1 || ComboKouku.SelectedIndex < 0) return;
             Zoom_Clr();
             int kno = ComboKouku.SelectedIndex == 0 ? 0 : StrToInt(ComboKouku.SelectedItem.ToString());
-            if (kno != vdsp.kno)
+            if (kno != vdsp.kno && ComboKouku.Items.Count > 1)
             {
                 vdsp.kno = kno;
                 venv.vdtch = 1;

@@ -140,6 +140,29 @@ public class MosTests
         Assert.Equal(new[] { 1.0, 5, 5 }, new[] { f.vsgt[0].pn, f.vsgt[0].px, f.vsgt[0].py });
     }
 
+    // 工区>工区>追加/削除 and the zone combo: a typed number is kept and shown, a deleted zone leaves the shown one
+    [Fact]
+    public void ZoneAddedShownAndDeleted()
+    {
+        double[] x = { 0, 10, 20, 20, 10, 0 }, y = { 0, 0, 0, 10, 10, 10 };
+        int[] ls = { 0, 1, 4, 5, 1, 2, 3 }, le = { 1, 4, 5, 0, 2, 3, 4 };     // two squares side by side
+        for (int k = 0; k < 6; k++) f.vkkt.Add(new ptdata(k + 1, x[k], y[k]));
+        for (int k = 0; k < 7; k++) f.vkkl.Add(new lndata(k + 1, ls[k], le[k]));
+        var combo = (ToolStripComboBox)typeof(MainForm).GetField("ComboKouku", NP).GetValue(f);
+        Mode(52, 0);
+        using (Reply("5")) Click(5, 5);                    // typed over the automatic 1
+        using (Reply("6")) Click(15, 5);                   // the automatic number
+        Assert.Equal(new[] { 5, 6 }, f.vkkg.Select(p => p.pn));
+        Assert.Equal(new[] { "全体", "5", "6" }, combo.Items.Cast<string>());
+        Assert.Equal(new[] { 6, 2 }, new[] { f.vdsp.kno, combo.SelectedIndex });
+        combo.SelectedIndex = 1;
+        Assert.Equal(5, f.vdsp.kno);
+        Mode(52, 1);
+        using (Reply()) Click(15, 5);
+        Assert.Equal(new[] { "全体", "5" }, combo.Items.Cast<string>());
+        Assert.Equal(new[] { 5, 1 }, new[] { f.vdsp.kno, combo.SelectedIndex });
+    }
+
     [Theory]
     [InlineData(56)]
     [InlineData(81)]
