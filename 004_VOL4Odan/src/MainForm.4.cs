@@ -359,11 +359,9 @@ namespace VOL4_Odan {
 				,System.Windows.Forms.MessageBoxButtons.YesNo)
 			== System.Windows.Forms.DialogResult.Yes) {
 				env.mstch = 1;
-				// The end written is always CurPoint, the segment's first point, even when
-				// CurPoint1 marked the other end as the nearer one.
-				PoDan.lh[env.CurLine][env.CurPoint].no = env.CurPoint + 1;
-				PoDan.lh[env.CurLine][env.CurPoint].ll = ll2;
-				PoDan.lh[env.CurLine][env.CurPoint].hh = hh2;
+				PoDan.lh[env.CurLine][env.CurPoint1].no = env.CurPoint1 + 1;
+				PoDan.lh[env.CurLine][env.CurPoint1].ll = ll2;
+				PoDan.lh[env.CurLine][env.CurPoint1].hh = hh2;
                 DLH_Cal(PoDan, env.CurLine);
 			}
 			MouseLFit3(X,Y,Button);

@@ -98,6 +98,32 @@ public class OdanTests
         });
     }
 
+    // 交点へ移動: the end of the picked segment nearer the pick goes to the intersection with the other line
+    [Theory]
+    [InlineData(2.1, 1)]
+    [InlineData(2.9, 2)]
+    public void LineEndMovedToIntersection(double at, int moved)
+    {
+        Answering(() =>
+        {
+            var d = new Odan_Dan { dname = "No.0", DanSW = 1 };
+            double[] ll = { 0, 2, 3, 4 }, hh = { 7, 7, 7.5, 7 };
+            for (int i = 0; i < 4; i++) d.lh[0].Add(new OdanLH(i + 1, ll[i], 0, hh[i], 0, 0, 0));
+            d.lh[1].Add(new OdanLH(1, 0, 0, 8, 0, 0, 0)); d.lh[1].Add(new OdanLH(2, 10, 10, 8, 0, 0, 0));
+            var f = WithSections(d);
+            f.MouseModeMenuItem.PerformClick();
+            f.CrossPointMenuItem.PerformClick();
+            foreach (var (m, l, h) in new[] { ("MouseLFit1", at, 7 + (at - 2) / 2), ("MouseLFit2", 8.0, 8.0) })
+                typeof(MainForm).GetMethod(m, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(f, new object[] { f.X2Pixel(l), f.Y2Pixel(h), MouseButtons.Left });
+            double[] el = (double[])ll.Clone(), eh = (double[])hh.Clone();
+            el[moved] = 4; eh[moved] = 8;                   // the segment's line meets hh 8 at ll 4
+            Assert.Equal(el, f.PoDan.lh[0].Select(p => Math.Round(p.ll, 6)));
+            Assert.Equal(eh, f.PoDan.lh[0].Select(p => Math.Round(p.hh, 6)));
+            Close(f);
+        });
+    }
+
     [Fact]
     public void Od6RoundTrip()
     {
