@@ -6,10 +6,9 @@ using Xunit;
 // licence client's stand-ins beside them (both refuse).
 public class HelperTests
 {
-    static int Run(string exe, string args, string registry = null)
+    internal static int Run(string exe, string args)
     {
         var psi = new ProcessStartInfo("mono", Path.Combine(Directory.GetCurrentDirectory(), exe) + " " + args) { UseShellExecute = false };
-        if (registry != null) psi.EnvironmentVariables["HOME"] = registry; // Mono keeps HKCU under $HOME/.mono
         using (var p = Process.Start(psi)) { p.WaitForExit(); return p.ExitCode; }
     }
 
@@ -33,16 +32,5 @@ public class HelperTests
     {
         Assert.Equal(207, Run("WebCheck.exe", cmd + " 100 SN0000000001 5 VOL6Z name uid secret 0 0"));
         Assert.Equal(0, Run("WebCheck.exe", cmd + " 100 SN0000000001 5 VOL6Z name uid secret 0"));
-    }
-
-    [Fact]
-    public void WebCheckSetStoresTheHashedPassword()
-    {
-        string reg = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Assert.Equal(49, Run("WebCheck.exe", "/SET 100 SN0000000001 5 VOL6Z name uid secret 0 0", reg));
-        string values = File.ReadAllText(System.Array.Find(Directory.GetFiles(reg, "values.xml", SearchOption.AllDirectories),
-            f => f.Contains("vsw6z")));
-        Assert.Contains("5ebe2294ecd0e0f08eab7690d2a6ee69", values);
-        Assert.Contains("uid", values);
     }
 }

@@ -72,23 +72,19 @@ namespace LicenceTests
             bool had = Registry.CurrentUser.OpenSubKey(RegKey) != null;
             try
             {
-                using (RegistryKey k = Registry.CurrentUser.CreateSubKey(RegKey + "\\GARDENIALicense2"))
-                    k.SetValue("NAME", "tester");
-                using (RegistryKey k = Registry.CurrentUser.CreateSubKey(RegKey + "\\GARDENIALicense2\\VSW6Z"))
-                {
-                    k.SetValue("UID", "user01");
-                    k.SetValue("PKEY", "5ebe2294ecd0e0f08eab7690d2a6ee69");
-                    k.SetValue("PDC", 6, RegistryValueKind.DWord);
-                }
+                // WebCheck /SET の登録を両プログラムが読み、WebCheck /IN に渡して拒否される
+                Assert.Equal(49, HelperTests.Run("WebCheck.exe", "/SET 100 SN0000000001 5 VOL6Z tester user01 secret 0 0"));
                 bool w = true, o = true;
                 Refused(Boxes(() => w = WinP.check_key((int)WinP.eProtectReleaseScope.HAN, Dir)));
                 Assert.False(w);
-                Assert.Equal("user01", WinP.aecpro.UserID);
+                Assert.Equal(new[] { "tester", "user01", "5ebe2294ecd0e0f08eab7690d2a6ee69" },
+                    new[] { WinP.aecpro.UserName, WinP.aecpro.UserID, WinP.aecpro.PassWord });
                 Assert.NotEqual(1, WinP.aecpro.venvtype);
 
                 Refused(Boxes(() => o = OdanP.check_key(0)));
                 Assert.False(o);
                 Assert.Equal(1, OdanP.aecpro.ProtectType);
+                Assert.Equal("user01", OdanP.aecpro.UserID);
             }
             finally
             {

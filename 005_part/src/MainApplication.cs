@@ -92,9 +92,9 @@ class MainApplication
 			}
 			else
 			{
-				g_UserPass = basOpeReg.GetRegValue("Software\\AEC Applications\\AECLicense2\\VSW6Z", "PKEY");
+				g_UserPass = basOpeReg.GetRegValue("Software\\GARDENIA Applications\\GARDENIALicense2\\VSW6Z", "PKEY");
 			}
-			if (!(bool)basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense2", "NAME", g_UserName))
+			if (!(bool)basOpeReg.SetRegValue("Software\\GARDENIA Applications\\GARDENIALicense2", "NAME", g_UserName))
 			{
 				if (MainApplication.g_MsgFlag == 1)
 				{
@@ -102,7 +102,7 @@ class MainApplication
 				}
 				Environment.Exit(-num2);
 			}
-			if (!(bool)basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense2\\VSW6Z", "UID", g_UserID))
+			if (!(bool)basOpeReg.SetRegValue("Software\\GARDENIA Applications\\GARDENIALicense2\\VSW6Z", "UID", g_UserID))
 			{
 				if (MainApplication.g_MsgFlag == 1)
 				{
@@ -110,7 +110,7 @@ class MainApplication
 				}
 				Environment.Exit(-num2);
 			}
-			if (!(bool)basOpeReg.SetRegWORD("Software\\AEC Applications\\AECLicense2\\VSW6Z", "PDC", g_PDC))
+			if (!(bool)basOpeReg.SetRegWORD("Software\\GARDENIA Applications\\GARDENIALicense2\\VSW6Z", "PDC", g_PDC))
 			{
 				if (MainApplication.g_MsgFlag == 1)
 				{
@@ -118,7 +118,7 @@ class MainApplication
 				}
 				Environment.Exit(-num2);
 			}
-			if (!(bool)basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense2\\VSW6Z", "PKEY", g_UserPass))
+			if (!(bool)basOpeReg.SetRegValue("Software\\GARDENIA Applications\\GARDENIALicense2\\VSW6Z", "PKEY", g_UserPass))
 			{
 				if (MainApplication.g_MsgFlag == 1)
 				{
