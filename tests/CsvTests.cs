@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Xunit;
 
 // The five conversions, each run through VOL4Csv's own form as the user runs it.
@@ -56,15 +58,17 @@ public class CsvTests
         Assert.StartsWith("1,2,14.00,0.00,", o[7]);
     }
 
+    // filled as the window labels the fields for this conversion
     [Fact]
     public void GridToLayerFile()
     {
         var f = Form(2, "", "");
-        f.csv.tx[0].Text = Make("grid.csv", Grid);
-        f.csv.tx[1].Text = Path.Combine(dir, "out.csv");
-        f.csv.cb[0].Checked = true;
+        TextBox Field(string label) => f.Controls.OfType<TextBox>().Single(t => t.Top == f.Controls.OfType<Label>().Single(l => l.Text == label).Top - 2);
+        Field("入力ファイル").Text = Make("grid.csv", Grid);
+        Field("出力ファイル").Text = Path.Combine(dir, "out.csv");
+        f.Controls.OfType<CheckBox>().Single(c => c.Text == "計画高").Checked = true;
         Assert.True(f.Run());
-        Assert.Equal(new[] { "10.00,10.50,11.00", "12.00,,12.50" }, Out(f.csv.tx[1].Text));
+        Assert.Equal(new[] { "10.00,10.50,11.00", "12.00,,12.50" }, Out(Field("出力ファイル").Text));
     }
 
     [Fact]
