@@ -1445,7 +1445,7 @@ namespace VOL4_Win
                         else {
                             vdtr.rsw = StrToInt(sbuf[6]);
                         }
-                        for (i = 0; i < 32; i++) vdtr.dwsw[i] = StrToInt(sbuf[6 + i]);
+                        for (i = 0; i < 32; i++) vdtr.dwsw[i] = StrToInt(sbuf[(iver < 550 ? 6 : 7) + i]);
 
                         /*等深線図文字取引*/
                         sbuf = sr.ReadLine().Split(',');

@@ -152,8 +152,7 @@ namespace VOL4_Win
                     S("探査線位置", vdmt.sz, vdmt.dl, vdmt.rsw, vdmt.fmsw, vdmt.dwsw);
                     S("鉛直距離データ文字取引", sdm(vdbv));
                     S("深度変換図文字取引", sbt(vdbt));
-                    // vd6_readはrswとdwsw[0]を同じ列(6)から読むため、列6にrswを書き、dwswは[1]から続ける
-                    S("螺旋推移図文字取引", vdtr.sz, vdtr.sw, vdtr.grp, vdtr.fmsw, vdtr.rsw, vdtr.dwsw.Skip(1));
+                    S("螺旋推移図文字取引", vdtr.sz, vdtr.sw, vdtr.grp, vdtr.fmsw, vdtr.rsw, vdtr.dwsw);
                     S("等深線図文字取引", vdhy.kbn, vdhy.keta, vdhy.retu, vdhy.gyou, vdhy.sw, vdhy.grp, vdhy.size, vdhy.haba, vdhy.dwsw);
                     S("マーク(深度平面図)", sbt(vdmp));
                     S("マーク(深度推移図)", sbt(vdbp));

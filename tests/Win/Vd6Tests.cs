@@ -49,7 +49,6 @@ public class Vd6Tests
         var src = NewForm();
         foreach (var n in Saved) { var f = typeof(MainForm).GetField(n); f.SetValue(src, Fill(f.GetValue(src), f.FieldType)); }
         src.vdc.CSVRun_SW = 1; src.vdc.Marume_SW = 1; src.vdz.mmm = 1; src.venv.Cal3Switch = 1;   // packed into calsw, zhen, mnsw
-        src.vdtr.rsw = src.vdtr.dwsw[0];    // one column in the file
         src.vdsp.kno = src.vkkg[0].pn;      // kept only when it is a listed zone number
         var d = src.vdsp;                   // one view at a time, as mdsp_dat leaves it
         d.khsw = 1; d.mvsw = d.mvvsw = d.bvsw = d.bvvsw = d.mtsw = d.btsw = d.stsw = d.atsw = d.c = 0;
