@@ -382,6 +382,7 @@ namespace VOL4_Win
                     // The save runs through the normal save path, which may fall back to Save As
                     // when there is no file name yet.
                     FSaveMenuItem_Click(sender, e);
+                    if (venv.vdtch == 1) status = 2;
                 }
             }
             if (status < 2)
@@ -407,6 +408,7 @@ namespace VOL4_Win
                 if (status == 0)
                 {
                     FSaveMenuItem_Click(sender, e);
+                    if (venv.vdtch == 1) status = 2;
                 }
             }
 
@@ -547,6 +549,7 @@ namespace VOL4_Win
                 if (status == 0)
                 {
                     FSaveMenuItem_Click(sender, e);
+                    if (venv.vdtch == 1) status = 2;
                 }
             }
 
@@ -698,6 +701,7 @@ namespace VOL4_Win
                 if (status == 0)
                 {
                     FSaveMenuItem_Click(sender, e);
+                    if (venv.vdtch == 1) status = 2;
                 }
             }
 

@@ -87,8 +87,11 @@ public class StartTests
                 for (int y = 0; y < bmp.Height && !drawn; y += 2)
                     drawn = bmp.GetPixel(x, y).ToArgb() != bmp.GetPixel(0, 0).ToArgb();
             Assert.True(drawn);
-            f.venv.vdtch = 0;
-            f.Close();
         }
+        f.venv.vdtch = 1;
+        using (MosTests.Reply()) f.Close();         // 保存しますか? はい: キーが無く保存されないので閉じない
+        Assert.False(f.IsDisposed);
+        f.venv.vdtch = 0;
+        f.Close();
     }
 }
