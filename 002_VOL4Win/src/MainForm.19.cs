@@ -20,8 +20,16 @@ namespace VOL4_Win
             if (Button == MouseButtons.Left)
             {
                 int j;
-                double x = Convert.ToDouble(IX_Value.Text.Replace("(", "").Replace(")", ""));  // マウスのx座標
-                double y = Convert.ToDouble(JY_Value.Text.Replace("(", "").Replace(")", ""));  // マウスのy座標
+                double x, y;
+                try
+                {
+                    x = Convert.ToDouble(IX_Value.Text.Replace("(", "").Replace(")", ""));  // マウスのx座標
+                    y = Convert.ToDouble(JY_Value.Text.Replace("(", "").Replace(")", ""));  // マウスのy座標
+                }
+                catch
+                {
+                    return;
+                }
                 // The radius of 9999.9 lets almost any click select the nearest block. -1 comes
                 // back only when nothing is selected.
                 j = selb_pnt(x, y, 9999.9);
@@ -622,12 +630,13 @@ namespace VOL4_Win
                                         k = vst[venv.vreturn].k;
                                         l = vst[venv.vreturn].g;
                                         syudo_del(venv.vreturn);
-                                        del_st(venv.vreturn);
+                                        h = venv.vreturn;
+                                        del_st(h);
                                         // Later routes of the same construction/group move down by
                                         // one, so the numbers stay continuous. The loop stops at
                                         // the first route of another group, which relies on vst
                                         // being sorted by k, then g.
-                                        for (h = venv.vreturn + 1; h < vst.Count; h++)
+                                        for (; h < vst.Count; h++)
                                         {
                                             if (vst[h].k != k || vst[h].g != l)
                                             {
@@ -652,6 +661,11 @@ namespace VOL4_Win
                                 venv.vreturn = tmp;
                                 img_st = 10;
                                 MessageText("盛土/搬出/搬入(集積)点を指定して下さい。");
+                            }
+                            else
+                            {
+                                sst_disp_g(1);
+                                del_st(tmp);
                             }
                         }
                     }
@@ -910,8 +924,9 @@ namespace VOL4_Win
                                     k = vst[venv.vreturn].k;
                                     l = vst[venv.vreturn].g;
                                     syudo_del(venv.vreturn);
-                                    del_st(venv.vreturn);
-                                    for (h = venv.vreturn + 1; h < vst.Count; h++)
+                                    h = venv.vreturn;
+                                    del_st(h);
+                                    for (; h < vst.Count; h++)
                                     {
                                         if (vst[h].k != k || vst[h].g != l)
                                         {

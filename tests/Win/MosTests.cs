@@ -232,6 +232,20 @@ public class MosTests
         Assert.Equal(0, f.avld[0].sw);
     }
 
+    // 運土>削除: a source with no route leaves no entry behind, and deleting route 2 of 3 renumbers route 3
+    [Fact]
+    public void RouteDeletedAndRenumbered()
+    {
+        for (int i = 0; i < 4; i++) f.vbv3.Add(new bvdata { no = i + 1, k = 0, xc = 20 * i, xb = 20 * i });
+        for (int i = 0; i < 3; i++) { f.vst.Add(new stdata { ck = 0, cn = i, bk = 0, bn = 3, no = i + 1 }); f.svld.Add(new ar_drw()); }
+        Mode(90, 2);
+        Click(60, 0);
+        Assert.Equal(3, f.vst.Count);
+        using (Reply()) Click(20, 0);
+        Assert.Equal(new[] { 1, 2 }, f.vst.Select(s => s.no));
+        Assert.Equal(new[] { 0, 2 }, f.vst.Select(s => s.cn));
+    }
+
     [Fact]
     public void MeshVolumeShown()
     {
