@@ -1097,7 +1097,7 @@ namespace VOL4_Win
             }
             for (i = 1; i < 14; i++)
             {
-                if (zt < 0.0000001)
+                if (zt < 0.0000001 || vb.v[15] <= 0)
                 {
                     break;
                 }
@@ -1116,7 +1116,7 @@ namespace VOL4_Win
             }
             for (i = 16; i < 19; i++)
             {
-                if (qt < 0.0000001)
+                if (qt < 0.0000001 || vb.v[19] <= 0)
                 {
                     break;
                 }

@@ -112,6 +112,19 @@ public class CalcTests
     }
 
     [Fact]
+    public void BlockInnerTransportLeavesNoNaN()    // ブロック内運土: 2 桁の丸めが残す 0.004 を空になった分類に配らない
+    {
+        f.vdc.bvsw = 1; f.vdc.btsw = 1;
+        var b = new bvdata();
+        b.v[1] = b.v[15] = b.v[16] = b.v[19] = 10.004;
+        f.vbv.Add(b); f.vbv1.Add(b); f.vbv2.Add(b); f.vbv3.Add(b);
+        typeof(MainForm).GetMethod("btcal", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, null);
+        Assert.Equal(10, f.vbt[0].v[1]);
+        Assert.DoesNotContain(f.vbt[0].v, double.IsNaN);
+        Assert.DoesNotContain(f.vbv3[0].v, double.IsNaN);
+    }
+
+    [Fact]
     public void ZoneOutlineMustBeClosed()
     {
         Kh(0, 0, 11, 10); Kh(0, 1, 11, 10); Kh(1, 0, 11, 10); Kh(1, 1, 11, 10);
