@@ -135,7 +135,7 @@ namespace VOL4_Win
 						// If the source index is out of range or belongs to another group, the
 						// move is marked ck = -1 for removal later, and ck = 1 records that
 						// removals exist.
-						if (wk1.cn >= vbv.Count || vbv3[wk1.cn].k != m1)
+						if (wk1.cn < 0 || wk1.cn >= vbv.Count || vbv3[wk1.cn].k != m1)
 						{
 							vst[l].ck = -1;
 							ck = 1;
@@ -160,7 +160,7 @@ namespace VOL4_Win
 					//片切
 					else
 					{
-						if (wk1.cn >= vhio.Count || vhio3[wk1.cn].kn != m1)
+						if (wk1.cn < 0 || wk1.cn >= vhio.Count || vhio3[wk1.cn].kn != m1)
 						{
 							vst[l].ck = -1;
 							ck = 1;
@@ -179,7 +179,7 @@ namespace VOL4_Win
 					//盛土
 					if (wk1.bk == 0)
 					{
-						if (wk1.bn >= vbv.Count || vbv3[wk1.bn].k != m1)
+						if (wk1.bn < 0 || wk1.bn >= vbv.Count || vbv3[wk1.bn].k != m1)
 						{
 							vst[l].ck = -1;
 							ck = 1;
@@ -197,7 +197,7 @@ namespace VOL4_Win
 					//構造物
 					else if (wk1.bk == 2)
 					{
-						if (wk1.bn >= vhout.Count || vhout3[wk1.bn].kn != m1)
+						if (wk1.bn < 0 || wk1.bn >= vhout.Count || vhout3[wk1.bn].kn != m1)
 						{
 							vst[l].ck = -1;
 							ck = 1;
@@ -212,7 +212,7 @@ namespace VOL4_Win
 					//片盛
 					else
 					{
-						if (wk1.bn >= vhio.Count || vhio3[wk1.bn].kn != m1)
+						if (wk1.bn < 0 || wk1.bn >= vhio.Count || vhio3[wk1.bn].kn != m1)
 						{
 							vst[l].ck = -1;
 							ck = 1;
