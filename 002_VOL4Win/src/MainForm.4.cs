@@ -257,7 +257,7 @@ namespace VOL4_Win
 					{
 						if (vpkl[j].ln >= 0)
 						{
-							if (vpkl[j].ln > vpkl.Count - 1)
+							if (vpkl[j].ln > vpkl.Count)
 							{
 								vpkl[j].ln = -1;
 							}
