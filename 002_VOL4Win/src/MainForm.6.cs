@@ -455,6 +455,7 @@ namespace VOL4_Win
 				// Marks the record as deleted without removing it, so vmv indexes held elsewhere
 				// stay valid.
 				vmv[vmvc[m1]].k = -999;
+				sort_mv();
 				return true;
 			}
 			return false;
