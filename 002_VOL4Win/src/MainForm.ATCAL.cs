@@ -387,6 +387,35 @@ public partial class MainForm : Form
 								at.v[19] = marume( at.vt, 2 );
 								vhoutbk[at.bn].v -= at.v[18];
 							}
+							else if ( at.bk == 3 ) {
+								z = at.vt;
+								zb = marume( vhiobk[at.bn].v[19], 2 );
+								at.xb = marume( vhiobk[at.bn].xh, 4 );
+								at.yb = marume( vhiobk[at.bn].yh, 4 );
+								at.zb = marume( vhiobk[at.bn].zh, 4 );
+								// 層別土量の設定
+								for ( int k=16 ; k<19 ; k++ ) {
+									if ( zb > 0.0000001 && z > 0.0000001 ) {
+										at.v[k] = marume( marume( vhiobk[at.bn].v[k],2) *z/zb, 2 );
+										z -= at.v[k];
+										zb -= marume( vhiobk[at.bn].v[k], 2 );
+									}
+									else {
+										at.v[k] = 0.0;
+									}
+								}
+								at.v[19] = 0.0;
+								for ( int k=16 ; k<19 ; k++ ) {
+									at.v[19] += at.v[k];
+								}
+								for ( int k=16 ; k<19 ; k++ ) {
+									vhiobk[at.bn].v[k] -= at.v[k];
+								}
+								vhiobk[at.bn].v[19] = 0.0;
+								for ( int k=16 ; k<19 ; k++ ) {
+									vhiobk[at.bn].v[19] += vhiobk[at.bn].v[k];
+								}
+							}
 							else {
 								at.xb = 0.0;
 								at.yb = 0.0;
@@ -490,8 +519,8 @@ public partial class MainForm : Form
 		flag = 1;
 		rcnt = 0;
 		// Repeated relaxation through every intermediate waypoint k until a full pass changes
-		// nothing, so each pass can only shorten a distance. Waypoints with pn <= 0 are skipped
-		// here, although the straight-line pass above only skipped pn < 0. The 0.01 margin keeps
+		// nothing, so each pass can only shorten a distance. Waypoints with pn < 0 are skipped
+		// here, as in the straight-line pass above. The 0.01 margin keeps
 		// float noise from looping forever.
 		while ( flag > 0 ) {
 			if ( bgWorker.CancellationPending == true ) {
@@ -505,14 +534,14 @@ public partial class MainForm : Form
 			flag = 0;
 			for ( int i=0 ; i<vukt.Count-1 ; i++ ) {
 				if ( atcal_switch == 0 ) return 1;
-				if ( vukt[i].pn <= 0 ) continue;
+				if ( vukt[i].pn < 0 ) continue;
 				for ( int j=i+1 ; j<vukt.Count ; j++ ) {
 					if ( atcal_switch == 0 ) return 1;
-					if ( vukt[j].pn <= 0 ) continue;
+					if ( vukt[j].pn < 0 ) continue;
 					for ( int k=0 ; k<vukt.Count ; k++ ) {
 						if ( atcal_switch == 0 ) return 1;
 						if ( i == k || j == k ) continue;
-						if ( vukt[k].pn <= 0 ) continue;
+						if ( vukt[k].pn < 0 ) continue;
 						if ( kyori[i,j] - 0.01 > kyori[i,k] + kyori[k,j] ) {
 							flag++;
 							kyori[i,j] = kyori[i,k] + kyori[k,j];

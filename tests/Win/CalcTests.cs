@@ -183,6 +183,21 @@ public class CalcTests
     }
 
     [Fact]
+    public void AutoTransportIntoCutFillPoint()     // 自動運土: 盛土側の搬入出(集積)点へ運び、その盛土を減らす
+    {
+        var b = new bvdata { xc = 0, yc = 0 }; b.v[1] = b.v[15] = 10;
+        f.vbv3.Add(b);
+        var h = new hio { xh = 30, yh = 40 }; h.v[16] = h.v[19] = 10;
+        f.vhio3.Add(h);
+        f.vdc.atsw = 1; f.atcal_switch = 1;
+        typeof(MainForm).GetMethod("at_cal", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(f, new object[] { new System.ComponentModel.BackgroundWorker { WorkerReportsProgress = true } });
+        Assert.Single(f.vat);
+        Assert.Equal(new[] { 3.0, 30, 40, 10 }, new[] { f.vat[0].bk, f.vat[0].xb, f.vat[0].yb, f.vat[0].v[16] });
+        Assert.Equal(0, f.vhiobk[0].v[19]);
+    }
+
+    [Fact]
     public void BlockCsvKeepsZonesApart()       // ブロック番号は工区ごとに 1 から: CSV入力で別工区の同じ番号を上書きしない
     {
         f.vkkg.Add(new ptdata(1, 0, 0)); f.vkkg.Add(new ptdata(2, 0, 0));
