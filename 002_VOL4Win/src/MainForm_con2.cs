@@ -44,7 +44,7 @@ namespace VOL4_Win {
       // image DPI. hmm is the same kind of conversion for a fixed value of 10.
       crcl = vdenv.scl / 1000.0 * cnt_csize * pictureBox1.Image.HorizontalResolution / 25.4 / vdsp.scl / 3.5;
       hmm = 10.0 * pictureBox1.Image.HorizontalResolution / 25.4 / vdsp.scl / 3.5;
-      font = new Font("ＭＳ ゴシック", (int)crcl, GraphicsUnit.Pixel);
+      font = new Font("ＭＳ ゴシック", Math.Max(1, (int)crcl), GraphicsUnit.Pixel);
       mouse_xy(0, 0, out mx1, out my1, 1);
       mouse_xy(pictureBox1.Width, pictureBox1.Height, out mx2, out my2, 1);
       // The mouse_xy results for the screen corners are ordered, and Floor/Ceiling with a tiny

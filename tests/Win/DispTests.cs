@@ -68,6 +68,16 @@ public class DispTests
     }
 
     [Fact]
+    public void ContourLabelBelowOnePixel()     // 等値線表示: 縮小して文字の高さが 1 px 未満でも描く
+    {
+        for (int i = 0; i < 2; i++) for (int j = 0; j < 2; j++) { var kh = new khdata { i = i, j = j }; kh.h[0] = 10; kh.h[1] = 11; f.put_kh(kh); }
+        f.vdz.mi = 10; f.vdz.mj = 10;
+        f.cnt_csize = 0.1;
+        using (var g = Graphics.FromImage(bm))
+            Assert.True((bool)typeof(MainForm).GetMethod("cont2_disp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { g }));
+    }
+
+    [Fact]
     public void BackgroundSegments()
     {
         f.g2.Add(new haikeizu(0, -30, 0, 0, 30, 0));
