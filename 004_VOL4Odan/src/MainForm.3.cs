@@ -925,7 +925,6 @@ namespace VOL4_Odan
             this.CMouseModeEndMenuItem});
             this.contextMenuStrip2.Name = "contextMenuStrip2";
             this.contextMenuStrip2.Size = new global::System.Drawing.Size(164, 158);
-            this.contextMenuStrip2.Click += new global::System.EventHandler(this.PointAddMenuItem_Click);
             // 
             // CPointAddMenuItem
             // 
