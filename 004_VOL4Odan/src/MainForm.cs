@@ -183,11 +183,16 @@ namespace VOL4_Odan
             if (env.vdtch == 1)
             {
                 DialogResult ret = MessageBox.Show("ファイルが保存されていません。保存しますか?", "", MessageBoxButtons.YesNoCancel);
-                // Yes saves first and then goes on to reset; No discards the changes; Cancel
-                // aborts and leaves the data as it was.
+                // Yes saves first and goes on to reset only if the save completed; No discards the
+                // changes; Cancel aborts and leaves the data as it was.
                 if (ret == DialogResult.Yes)
                 {
                     OverWriteMenuItem_Click(sender, e);
+                    if (env.vdtch == 1)
+                    {
+                        MenuDsp(0);
+                        return;
+                    }
                 }
                 if (ret == DialogResult.Cancel)
                 {
@@ -224,6 +229,11 @@ namespace VOL4_Odan
                 if (ret == DialogResult.Yes)
                 {
                     OverWriteMenuItem_Click(sender, e);
+                    if (env.vdtch == 1)
+                    {
+                        MenuDsp(0);
+                        return;
+                    }
                 }
                 if (ret == DialogResult.Cancel)
                 {
@@ -346,9 +356,8 @@ namespace VOL4_Odan
             else
             {
                 StatusLabel.Text = "ファイルを上書保存します";
-                // The unsaved flag is cleared whatever od6_Write returns, unlike save-as, which
-                // clears it only when the write succeeds.
-                od6_Write(env.fname); env.vdtch = 0;
+                // The unsaved flag is cleared only when the write succeeds, as in save-as.
+                if (od6_Write(env.fname) == true) env.vdtch = 0;
             }
             MenuDsp(0);
         }
@@ -423,6 +432,7 @@ namespace VOL4_Odan
             }
             else
             {
+                ComboBox_Name.Items.Clear();
                 ComboBox_Name.SelectedIndex = -1;
                 ocl.DanPnt = -1;
             }
@@ -467,6 +477,11 @@ namespace VOL4_Odan
                 if (ret == DialogResult.Yes)
                 {
                     OverWriteMenuItem_Click(sender, e);
+                    if (env.vdtch == 1)
+                    {
+                        MenuDsp(0);
+                        return;
+                    }
                 }
                 if (ret == DialogResult.Cancel)
                 {

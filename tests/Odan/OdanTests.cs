@@ -71,6 +71,12 @@ public class OdanTests
             Assert.Equal(Application.StartupPath, MainForm.env.vpath);
             Assert.True(f.FileMenuItem.Enabled && f.DispMenuItem.Enabled);
             Assert.False(f.DanEditMenuItem.Enabled);          // no section yet
+            f.oDan.Add(Section("No.1", 20));
+            MainForm.env.vdtch = 1;
+            f.NewFileMenuItem.PerformClick();                 // 保存しますか? Yes: キーが無く保存されない
+            Assert.Single(f.oDan);
+            f.EndMenuItem.PerformClick();
+            Assert.False(f.IsDisposed);
             Close(f);
             Assert.True(f.IsDisposed);
             Assert.True(File.Exists(Path.Combine(Application.StartupPath, "FilePath2.env")));
