@@ -1,4 +1,4 @@
-global using Resource1 = VOL4_Win.Resource1;    // カーソルは VOL4Win と共用 (002_VOL4Win/src/Resource1.cs)
+global using Resource1 = VOL4_Win.Resource1;    // カーソルは VOL4Win と共用 (VOL4_Win/src/Resource1.cs)
 using System;
 using System.Windows.Forms;
 
