@@ -5,7 +5,7 @@ using VOL4_Win;
 using VOL4_Win.Misc;
 using Xunit;
 
-// Message boxes and point/volume editors (issue 10): each dialog is shown modally and driven by a timer;
+// Message boxes and point/volume editors: each dialog is shown modally and driven by a timer;
 // a bad entry is refused with a message, the OK path writes the owner's lists.
 public class EditDialogTests
 {

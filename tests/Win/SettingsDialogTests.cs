@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using VOL4_Win;
 using Xunit;
 
-// Condition/display/tool/help dialogs (issue 11): the OK path stores the edited copy, a bad entry is refused.
+// Condition/display/tool/help dialogs: the OK path stores the edited copy, a bad entry is refused.
 // Modal dialogs are driven by a Windows Forms timer started before ShowDialog.
 public class SettingsDialogTests
 {
