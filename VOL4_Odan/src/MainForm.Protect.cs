@@ -17,7 +17,7 @@ namespace VOL4_Odan
         }
 
         //=================
-        // プロテクト認証処理 (HASP, WEB は MainForm.5.cs、ログインの状態と haspdata, OPT は共通の Protect.Common.cs)
+        // プロテクト認証処理 (HASP, WEB は MainForm.DataTypes.cs、ログインの状態と haspdata, OPT は共通の Protect.Common.cs)
         //=================
         public static partial class Protect
         {

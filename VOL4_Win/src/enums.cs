@@ -64,7 +64,7 @@ namespace VOL4_Win
     }
 }
 
-// MainForm.8.cs の using が参照する名前空間 (中身は使われていない)
+// MainForm.MenuState.cs の using が参照する名前空間 (中身は使われていない)
 namespace Basic { }
 namespace MPF { }
 namespace DMP { }

@@ -5,5 +5,5 @@ using System.Reflection;
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyFileVersion("1.0.0.0")]
 
-// MainForm.19.cs の using VOL4_Win.Properties; の名前空間
+// MainForm.HaulMos.cs の using VOL4_Win.Properties; の名前空間
 namespace VOL4_Win.Properties { }
