@@ -130,7 +130,7 @@ namespace VOL4_Win
 			return wk;
 		}
 
-		#region ★★ 建柱設定点 R1.8 ADD START
+		#region 格子点 (kh)・メッシュ土量 (mv) の登録と検索
 		//  ----  kh
 		public int put_kh(khdata vkhwk)
 		{
@@ -828,7 +828,7 @@ namespace VOL4_Win
 		}
 		#endregion
 
-		#region ★★ 特設作業用資材管理 R1.8 ADD START
+		#region ブロック土量 (bv)・メッシュ内運土 (mt)・ブロック内運土 (bt) の登録
 		//  ---- bv
 		public int put_bv(int no, bvdata vbvwk)
 		{
@@ -909,7 +909,7 @@ namespace VOL4_Win
 		}
 		#endregion
 
-		#region ★★ 柱上変圧器/無電柱地上機器 R1.8 ADD START
+		#region 手動運土 (st)・自動運土 (at) の登録
 		//  ---- st
 		private int put_st(int no, stdata vstwk)
 		{
@@ -1037,7 +1037,7 @@ namespace VOL4_Win
 		}
 		#endregion
 
-		#region ★★ 電力開閉器/無停電通線開閉器/避雷器/引出口の設定 R4_2024HS★★
+		#region 搬入出点 (hio, hout) の登録
 		// ---- 電力開閉器、無停電通線開閉器、避雷器設定
 		public int put_hio(int no, hio hiowk)
 		{
@@ -1114,7 +1114,7 @@ namespace VOL4_Win
 		}
 		#endregion
 
-		#region ★★ 描画エリア算定 R5_2024HS★★
+		#region 描画エリア算定と座標変換
 		// ---- ワーク上のx,y範囲取得
 		private bool area_xy(out double xmin, out double ymin, out double xmax, out double ymax)
 		{
