@@ -616,7 +616,7 @@ namespace VOL4_Win
         {
 
             Zoom_Clr();
-            zoom_sw = (int)Zoom_Mode.帳票密度調整＿中心拡大;
+            zoom_sw = (int)Zoom_Mode.中心拡大;
 
             if (vdsp.scl <= venv.bscl * 0.01d + 0.0000001)
             {
@@ -650,7 +650,7 @@ namespace VOL4_Win
         {
 
             Zoom_Clr();
-            zoom_sw = (int)Zoom_Mode.帳票密度調整＿中心縮小;
+            zoom_sw = (int)Zoom_Mode.中心縮小;
 
             if (vdsp.scl >= venv.bscl * 2.0d - 0.0000001)
             {
@@ -684,7 +684,7 @@ namespace VOL4_Win
         {
 
             Zoom_Clr();
-            zoom_sw = (int)Zoom_Mode.帳票密度調整＿クリック位置拡大;
+            zoom_sw = (int)Zoom_Mode.クリック位置拡大;
 
             if (vdsp.scl <= venv.bscl * 0.01d + 0.0000001)
             {
@@ -717,7 +717,7 @@ namespace VOL4_Win
         private void DASmallMenuItem_Click(object sender, EventArgs e)
         {
             Zoom_Clr();
-            zoom_sw = (int)Zoom_Mode.帳票密度調整＿クリック位置縮小;
+            zoom_sw = (int)Zoom_Mode.クリック位置縮小;
             if (vdsp.scl >= venv.bscl * 2.0d - 0.0000001)
             {
                 MsgBox("縮小率は既に最大です。これ以上縮小できません。");
@@ -750,7 +750,7 @@ namespace VOL4_Win
         private void DDragMenuItem_Click(object sender, EventArgs e)
         {
             Zoom_Clr();
-            zoom_sw = (int)Zoom_Mode.帳票密度調整＿左右クリック;
+            zoom_sw = (int)Zoom_Mode.左右クリック;
             if (venv.vpic_sw < 0)
             {
                 if (vdsp.khsw == 1 || vdsp.c == 1)
@@ -848,139 +848,139 @@ namespace VOL4_Win
             int sw;
             if (sender == CoKoushiMenuItem)
             {
-                sw = (int)Csv_OutSwitch.施工帳票;
+                sw = (int)Csv_OutSwitch.格子点;
             }
             else if (sender == CoHoutMenuItem)
             {
-                sw = (int)Csv_OutSwitch.その他搬出帳票;
+                sw = (int)Csv_OutSwitch.搬出ブロック;
             }
             else if (sender == CoHinMenuItem)
             {
-                sw = (int)Csv_OutSwitch.その他搬入帳票;
+                sw = (int)Csv_OutSwitch.搬入ブロック;
             }
             else if (sender == CoKPointMenuItem)
             {
-                sw = (int)Csv_OutSwitch.巡回帳票対地点数;
+                sw = (int)Csv_OutSwitch.工区境界点;
             }
             else if (sender == CoKLineMenuItem)
             {
-                sw = (int)Csv_OutSwitch.巡回帳票対線数;
+                sw = (int)Csv_OutSwitch.工区境界線;
             }
             else if (sender == CoSPointMenuItem)
             {
-                sw = (int)Csv_OutSwitch.横持帳票対地点数;
+                sw = (int)Csv_OutSwitch.障害点;
             }
             else if (sender == CoSLineMenuItem)
             {
-                sw = (int)Csv_OutSwitch.横持帳票対線数;
+                sw = (int)Csv_OutSwitch.障害線;
             }
             else if (sender == CoUPointMenuItem)
             {
-                sw = (int)Csv_OutSwitch.運土ｺﾝﾊﾟｲﾙ対地点数;
+                sw = (int)Csv_OutSwitch.迂回点;
             }
             else if (sender == CoPPointMenuItem)
             {
-                sw = (int)Csv_OutSwitch.バーチャート帳票対地点数;
+                sw = (int)Csv_OutSwitch.計画境界点;
             }
             else if (sender == CoPLineMenuItem)
             {
-                sw = (int)Csv_OutSwitch.バーチャート帳票対線数;
+                sw = (int)Csv_OutSwitch.計画境界線;
             }
             else if (sender == CoMeshBJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ別帳票別地区別;
+                sw = (int)Csv_OutSwitch.メッシュ運土前_地山;
             }
             else if (sender == CoMeshBKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ別帳票対線数;
+                sw = (int)Csv_OutSwitch.メッシュ運土前_換算;
             }
             else if (sender == CoMeshBTMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ別帳票対地点数;
+                sw = (int)Csv_OutSwitch.メッシュ運土前_運搬中;
             }
             else if (sender == CoMeshAJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ後帳票別地区別;
+                sw = (int)Csv_OutSwitch.メッシュ運土後_地山;
             }
             else if (sender == CoMeshAKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ後帳票対線数;
+                sw = (int)Csv_OutSwitch.メッシュ運土後_換算;
             }
             else if (sender == CoMeshATMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ後帳票対地点数;
+                sw = (int)Csv_OutSwitch.メッシュ運土後_運搬中;
             }
             else if (sender == CoMeshTJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ土量帳票別地区別;
+                sw = (int)Csv_OutSwitch.メッシュ内運土_地山;
             }
             else if (sender == CoMeshTKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ土量帳票対線数;
+                sw = (int)Csv_OutSwitch.メッシュ内運土_換算;
             }
             else if (sender == CoMeshTTMenuItem)
             {
-                sw = (int)Csv_OutSwitch.メッシュ土量帳票対地点数;
+                sw = (int)Csv_OutSwitch.メッシュ内運土_運搬中;
             }
             else if (sender == CoBlockBJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック前帳票別地区別;
+                sw = (int)Csv_OutSwitch.ブロック運土前_地山;
             }
             else if (sender == CoBlockBKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック別帳票対線数;
+                sw = (int)Csv_OutSwitch.ブロック運土前_換算;
             }
             else if (sender == CoBlockBTMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック前帳票対線数;
+                sw = (int)Csv_OutSwitch.ブロック運土前_運搬中;
             }
             else if (sender == CoBlockAJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック後帳票別地区別;
+                sw = (int)Csv_OutSwitch.ブロック運土後_地山;
             }
             else if (sender == CoBlockAKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック後帳票対線数;
+                sw = (int)Csv_OutSwitch.ブロック運土後_換算;
             }
             else if (sender == CoBlockATMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック後帳票対地点数;
+                sw = (int)Csv_OutSwitch.ブロック運土後_運搬中;
             }
             else if (sender == CoBlockTJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック土量別地区別;
+                sw = (int)Csv_OutSwitch.ブロック内運土_地山;
             }
             else if (sender == CoBlockTKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック土量別対線数;
+                sw = (int)Csv_OutSwitch.ブロック内運土_換算;
             }
             else if (sender == CoBlockTTMenuItem)
             {
-                sw = (int)Csv_OutSwitch.ブロック土量別対地点数;
+                sw = (int)Csv_OutSwitch.ブロック内運土_運搬中;
             }
             else if (sender == CoTransSJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.空間別帳票別地区別;
+                sw = (int)Csv_OutSwitch.手動運土_地山;
             }
             else if (sender == CoTransSKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.空間別帳票対線数;
+                sw = (int)Csv_OutSwitch.手動運土_換算;
             }
             else if (sender == CoTransSTMenuItem)
             {
-                sw = (int)Csv_OutSwitch.空間別帳票対地点数;
+                sw = (int)Csv_OutSwitch.手動運土_運搬中;
             }
             else if (sender == CoTransAJMenuItem)
             {
-                sw = (int)Csv_OutSwitch.空間後帳票別地区別;
+                sw = (int)Csv_OutSwitch.自動運土_地山;
             }
             else if (sender == CoTransAKMenuItem)
             {
-                sw = (int)Csv_OutSwitch.空間後帳票対線数;
+                sw = (int)Csv_OutSwitch.自動運土_換算;
             }
             else if (sender == CoTransATMenuItem)
             {
-                sw = (int)Csv_OutSwitch.空間後帳票対地点数;
+                sw = (int)Csv_OutSwitch.自動運土_運搬中;
             }
             else
             {

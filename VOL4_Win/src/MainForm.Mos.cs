@@ -902,7 +902,7 @@ namespace VOL4_Win
                 return;
             }
             if (Button != MouseButtons.Left) return;
-            if (zoom_sw == (int)Zoom_Mode.帳票密度調整＿クリック位置拡大 || zoom_sw == (int)Zoom_Mode.帳票密度調整＿クリック位置縮小)
+            if (zoom_sw == (int)Zoom_Mode.クリック位置拡大 || zoom_sw == (int)Zoom_Mode.クリック位置縮小)
             {
                 if (img_st2 == 0)
                 {
@@ -917,7 +917,7 @@ namespace VOL4_Win
                 Dsp_Mdata();
                 Zoom_Clr();
             }
-            else if (zoom_sw == (int)Zoom_Mode.帳票密度調整＿左右クリック)
+            else if (zoom_sw == (int)Zoom_Mode.左右クリック)
             {
                 if (img_st2 == 0)
                 {
@@ -946,7 +946,7 @@ namespace VOL4_Win
                 mouse_xy(p.X, p.Y, out x, out y, 0);
                 vcentx = x;
                 vcenty = y;
-                if (zoom_sw == (int)Zoom_Mode.帳票密度調整＿中心拡大)
+                if (zoom_sw == (int)Zoom_Mode.中心拡大)
                 {
                     vdsp.scl = Math.Max(vdsp.scl / 2.0, venv.bscl * 0.01);
                 }

@@ -263,7 +263,7 @@ public class MosTests
     [Fact]
     public void ClickZoomHalvesTheScale()
     {
-        MainForm.zoom_sw = (int)Zoom_Mode.帳票密度調整＿中心拡大;
+        MainForm.zoom_sw = (int)Zoom_Mode.中心拡大;
         Mouse("Down", MouseButtons.Left);
         Assert.Equal(0.5, f.vdsp.scl);
         Assert.Equal(0, MainForm.zoom_sw);
