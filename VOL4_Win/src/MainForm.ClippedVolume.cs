@@ -23,10 +23,10 @@ namespace VOL4_Win {
 			if(kk<0){ mvp.k=0; }
 
 			int ba; 
-			int bad=0;
+			int ncut=0;
 			double d1, d2, d3, d4;
 			double da, del;
-			double a1, bx, cy;
+			double gx, gy, wsum;
 			khdata kd1, kd2, kd3, kd4;
 			da=0; d1=0; d2=0;
 
@@ -39,53 +39,53 @@ namespace VOL4_Win {
 				ms_to_xy(i1+0.5, j1+0.5, out d3, out d4);
 				// When kk is negative, cut_mesh skips clipping and returns the full rectangle area
 				// and its midpoint.
-				del=cut_mesh(kk, d1,d2, d3,d4, out a1, out bx);
+				del=cut_mesh(kk, d1,d2, d3,d4, out gx, out gy);
 				da=da+del;
-				xc+=del*a1;
-				yc+=del*bx;
-				bad++;
+				xc+=del*gx;
+				yc+=del*gy;
+				ncut++;
 			}
 			
 			ba=get_kh(i1,j2,out kd2);
 			if(ba>=0){
 				ms_to_xy(i1, j2-0.5, out d1, out d2);
 				ms_to_xy(i1+0.5, j2, out d3, out d4);
-				del=cut_mesh(kk, d1,d2, d3,d4, out a1, out bx);
+				del=cut_mesh(kk, d1,d2, d3,d4, out gx, out gy);
 				da=da+del;
-				xc+=del*a1;
-				yc+=del*bx;
-				bad++;
+				xc+=del*gx;
+				yc+=del*gy;
+				ncut++;
 			}
 			
 			ba=get_kh(i2,j1,out kd3);
 			if(ba>=0){
 				ms_to_xy(i2-0.5, j1, out d1, out d2);
 				ms_to_xy(i2, j1+0.5, out d3, out d4);
-				del=cut_mesh(kk, d1,d2, d3,d4, out a1, out bx);
+				del=cut_mesh(kk, d1,d2, d3,d4, out gx, out gy);
 				da=da+del;
-				xc+=del*a1;
-				yc+=del*bx;
-				bad++;
+				xc+=del*gx;
+				yc+=del*gy;
+				ncut++;
 			}
 			
 			ba=get_kh(i2,j2,out kd4);
 			if(ba>=0){
 				ms_to_xy(i2-0.5, j2-0.5, out d1, out d2);
 				ms_to_xy(i2, j2, out d3, out d4);
-				del=cut_mesh(kk, d1,d2, d3,d4, out a1, out bx);
+				del=cut_mesh(kk, d1,d2, d3,d4, out gx, out gy);
 				da=da+del;
-				xc+=del*a1;
-				yc+=del*bx;
-				bad++;
+				xc+=del*gx;
+				yc+=del*gy;
+				ncut++;
 			}
 			// vm.aa holds the rounded area, but mvp.aa and the later volumes use the unrounded da.
 			vm.aa=marume_spec6(da,1,10);
 			mvp.aa=da;
 			if(vm.aa<=0){ return -1; }
-			if(bad<1){ return -1; }
+			if(ncut<1){ return -1; }
 
 			// With mnsw 0 or 1 a partial block is still accepted, using only the quarters found.
-			if(vdc.mnsw==2 && bad<4){ return -1; }
+			if(vdc.mnsw==2 && ncut<4){ return -1; }
 			// mnsw = 0, 1 return せず marume_spec6 で処理
 
 			xc=xc/da; yc=yc/da;
@@ -98,15 +98,15 @@ namespace VOL4_Win {
 			if(kk<0){ 
 				ms_to_xy(i1,j1, out d1, out d2);
 				ms_to_xy(i2,j2, out d3, out d4);
-				del=cut_mesh(kk, d1,d2, d3,d4, out a1, out bx);
+				del=cut_mesh(kk, d1,d2, d3,d4, out gx, out gy);
 			}else{
-				a1=xc;
-				bx=yc;
+				gx=xc;
+				gy=yc;
 			}
 
-			// From here kd1 is reused as the accumulator and cy as the total weight. bad is reset
+			// From here kd1 is reused as the accumulator and wsum as the total weight. ncut is reset
 			// to count corners again.
-			bad=0; cy=0;
+			ncut=0; wsum=0;
 			kd1=new khdata();
 			kd1.i=i1; kd1.j=j1;
 			for(int a=0; a<20; a++){ kd1.h[a]=0; }
@@ -114,7 +114,7 @@ namespace VOL4_Win {
 			// Bilinear weighting: each corner's values are weighted by the area of the rectangle
 			// between the interpolation point and the opposite corner. Example: in a 10 x 10 block
 			// with the point 2 from corner (i1,j1) on both axes, (i1,j1) gets 8*8=64 and (i2,j2)
-			// gets 2*2=4, out of cy=100.
+			// gets 2*2=4, out of wsum=100.
 			ba=get_kh(i1,j1,out kd2);
 			if (ba >= 0) {
 				for (int i = 0; i < DSO; i++) {
@@ -125,58 +125,58 @@ namespace VOL4_Win {
 				kh_check(ref kd2);//koshin
 
 				ms_to_xy(i2,j2, out d1,out d2);
-				d3=Math.Abs((a1-d1)*(bx-d2));
-				cy=cy+d3;
+				d3=Math.Abs((gx-d1)*(gy-d2));
+				wsum=wsum+d3;
 				for(int a=0; a<20; a++){ kd1.h[a]=kd1.h[a]+kd2.h[a]*d3; }
-				bad++;
+				ncut++;
 				// h14 holds, per corner, layer 1 minus layer 0 minus the direct part h[12]. ij
 				// marks which corners took part.
 				mvp.h14[0]=kd2.h[1]-kd2.h[0]-kd2.h[12];
 				mvp.ij[0]=true;
-				Math.Abs(a1-d1);
-				Math.Abs(bx-d2);
+				Math.Abs(gx-d1);
+				Math.Abs(gy-d2);
 				// The branch chosen by ksw and zsw decides which of x1, x2, y1, y2 this corner's
 				// distances fill. An offset still at 0 is filled with vdz.mi or vdz.mj minus the
 				// opposite offset, so the pair spans the cell.
 				if(vdz.ksw==1){
 					if(vdz.zsw==1){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else if(vdz.zsw==2){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else{
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.y1==0){ mvp.y1=vdz.mi-mvp.y2; }
 						if(mvp.x2==0){ mvp.x2=vdz.mj-mvp.x1; }
 					}
 				}else if(vdz.ksw==2){
 					if(vdz.zsw==1){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else if(vdz.zsw==2){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else{
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.y1==0){ mvp.y1=vdz.mi-mvp.y2; }
 						if(mvp.x1==0){ mvp.x1=vdz.mj-mvp.x2; }
 					}
 				}else{		// 1 or 2
 					if(vdz.zsw==1){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else if(vdz.zsw==2){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else{
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.y1==0){ mvp.y1=vdz.mi-mvp.y2; }
 						if(mvp.x1==0){ mvp.x1=vdz.mj-mvp.x2; }
 					}
@@ -191,53 +191,53 @@ namespace VOL4_Win {
 				kh_check(ref kd2);//koshin
 
 				ms_to_xy(i2,j1, out d1,out d2);
-				d3=Math.Abs((a1-d1)*(bx-d2));
-				cy=cy+d3;
+				d3=Math.Abs((gx-d1)*(gy-d2));
+				wsum=wsum+d3;
 				for(int a=0; a<20; a++){ kd1.h[a]=kd1.h[a]+kd2.h[a]*d3; }
-				bad++;
+				ncut++;
 				mvp.h14[1]=kd2.h[1]-kd2.h[0]-kd2.h[12];
 				mvp.ij[1]=true;
-				Math.Abs(a1-d1);
-				Math.Abs(bx-d2);
+				Math.Abs(gx-d1);
+				Math.Abs(gy-d2);
 				if(vdz.ksw==1){
 					if(vdz.zsw==1){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else if(vdz.zsw==2){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else{
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.y2==0){ mvp.y2=vdz.mi-mvp.y1; }
 						if(mvp.x2==0){ mvp.x2=vdz.mj-mvp.x1; }
 					}
 				}else if(vdz.ksw==2){
 					if(vdz.zsw==1){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else if(vdz.zsw==2){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else{
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.y2==0){ mvp.y2=vdz.mi-mvp.y1; }
 						if(mvp.x1==0){ mvp.x1=vdz.mj-mvp.x2; }
 					}
 				}else{		// 1 or 2
 					if(vdz.zsw==1){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else if(vdz.zsw==2){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else{
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.y2==0){ mvp.y2=vdz.mi-mvp.y2; }
 						if(mvp.x1==0){ mvp.x1=vdz.mj-mvp.x1; }
 					}
@@ -252,53 +252,53 @@ namespace VOL4_Win {
 				kh_check(ref kd3);//koshin
 
 				ms_to_xy(i1,j2, out d1,out d2);
-				d3=Math.Abs((a1-d1)*(bx-d2));
-				cy=cy+d3;
+				d3=Math.Abs((gx-d1)*(gy-d2));
+				wsum=wsum+d3;
 				for(int a=0; a<20; a++){ kd1.h[a]=kd1.h[a]+kd3.h[a]*d3; }
-				bad++;
+				ncut++;
 				mvp.h14[2]=kd3.h[1]-kd3.h[0]-kd3.h[12];
 				mvp.ij[2]=true;
-				Math.Abs(a1-d1);
-				Math.Abs(bx-d2);
+				Math.Abs(gx-d1);
+				Math.Abs(gy-d2);
 				if(vdz.ksw==1){
 					if(vdz.zsw==1){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else if(vdz.zsw==2){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else{
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.y1==0){ mvp.y1=vdz.mi-mvp.y2; }
 						if(mvp.x1==0){ mvp.x1=vdz.mj-mvp.x2; }
 					}
 				}else if(vdz.ksw==2){
 					if(vdz.zsw==1){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else if(vdz.zsw==2){
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x1==0){ mvp.x1=vdz.mi-mvp.x2; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else{
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.y1==0){ mvp.y1=vdz.mi-mvp.y2; }
 						if(mvp.x2==0){ mvp.x2=vdz.mj-mvp.x1; }
 					}
 				}else{		// 1 or 2
 					if(vdz.zsw==1){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else if(vdz.zsw==2){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else{
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.y2==0){ mvp.y2=vdz.mi-mvp.y1; }
 						if(mvp.x1==0){ mvp.x1=vdz.mj-mvp.x2; }
 					}
@@ -312,53 +312,53 @@ namespace VOL4_Win {
 				}
 				kh_check(ref kd4);//koshin
 				ms_to_xy(i1,j1, out d1,out d2);
-				d3=Math.Abs((a1-d1)*(bx-d2));
-				cy=cy+d3;
+				d3=Math.Abs((gx-d1)*(gy-d2));
+				wsum=wsum+d3;
 				for(int a=0; a<20; a++){ kd1.h[a]=kd1.h[a]+kd4.h[a]*d3; }
-				bad++;
+				ncut++;
 				mvp.h14[3]=kd4.h[1]-kd4.h[0]-kd4.h[12];
 				mvp.ij[3]=true;
-				Math.Abs(a1-d1);
-				Math.Abs(bx-d2);
+				Math.Abs(gx-d1);
+				Math.Abs(gy-d2);
 				if(vdz.ksw==1){
 					if(vdz.zsw==1){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else if(vdz.zsw==2){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else{
-						mvp.x2=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x2=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.y2==0){ mvp.y2=vdz.mi-mvp.y1; }
 						if(mvp.x1==0){ mvp.x1=vdz.mj-mvp.x2; }
 					}
 				}else if(vdz.ksw==2){
 					if(vdz.zsw==1){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else if(vdz.zsw==2){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else{
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.y2==0){ mvp.y2=vdz.mi-mvp.y1; }
 						if(mvp.x2==0){ mvp.x2=vdz.mj-mvp.x1; }
 					}
 				}else{		// 1 or 2
 					if(vdz.zsw==1){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y2=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y2=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y1==0){ mvp.y1=vdz.mj-mvp.y2; }
 					}else if(vdz.zsw==2){
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.x2==0){ mvp.x2=vdz.mi-mvp.x1; }
 						if(mvp.y2==0){ mvp.y2=vdz.mj-mvp.y1; }
 					}else{
-						mvp.x1=Math.Abs(a1-d1);		mvp.y1=Math.Abs(bx-d2);
+						mvp.x1=Math.Abs(gx-d1);		mvp.y1=Math.Abs(gy-d2);
 						if(mvp.y2==0){ mvp.y2=vdz.mi-mvp.y1; }
 						if(mvp.x2==0){ mvp.x2=vdz.mj-mvp.x1; }
 					}
@@ -395,9 +395,9 @@ namespace VOL4_Win {
 				}
 			}
 
-			// Dividing by the total weight cy turns the sums into weighted averages. With all four
-			// corners present, cy equals the full block area.
-			for(int a=0; a<20; a++){ kd1.h[a]=kd1.h[a]/cy; }
+			// Dividing by the total weight wsum turns the sums into weighted averages. With all four
+			// corners present, wsum equals the full block area.
+			for(int a=0; a<20; a++){ kd1.h[a]=kd1.h[a]/wsum; }
 			// kbsw selects the reference depth: layer 1, layer 0, or their mean. The same rule is
 			// used for the sediment centroid zc and the bottom-water centroid zb.
 			if(vdc.kbsw==1){

@@ -565,7 +565,7 @@ namespace VOL4_Win
             vm.xc = ac;
             vm.yc = ab;
             vm.xb = ac; vm.yb = ab;
-            double xmax, ymax;
+            double gx, gy;
             // For kk < 0 the interpolation point is the centroid of the clipped whole cell.
             // Otherwise it is the area centroid from the quarters.
             if (kk < 0)
@@ -573,22 +573,22 @@ namespace VOL4_Win
                 ms_to_xy(i1, j1, out hkyo, out htuk);
                 ms_to_xy(i2, j2, out ykou, out yuwa);
                 msc = cut_mesh(kk, hkyo, htuk, ykou, yuwa,
-                    out xmax, out ymax);
+                    out gx, out gy);
             }
             else
             {
-                xmax = ac;
-                ymax = ab;
+                gx = ac;
+                gy = ab;
             }
 
             ncut = 0;
             double aa_wari = 0, aa_wari_i;
-            khdata zet = new khdata();
-            zet.i = i1;
-            zet.j = j1;
+            khdata khp = new khdata();
+            khp.i = i1;
+            khp.j = j1;
             for (i = 0; i < 20; i++)
             {
-                zet.h[i] = 0;
+                khp.h[i] = 0;
             }
             if (get_kh(i1, j1, out kh) >= 0)
             {
@@ -602,11 +602,11 @@ namespace VOL4_Win
                 // Each corner is weighted by the rectangle between the point and the opposite
                 // corner, which is bilinear interpolation. For example, a point at the cell centre
                 // gives every corner a quarter of the total weight.
-                aa_wari_i = Math.Abs((xmax - hkyo) * (ymax - htuk));
+                aa_wari_i = Math.Abs((gx - hkyo) * (gy - htuk));
                 aa_wari += aa_wari_i;
                 for (i = 0; i < 20; i++)
                 {
-                    zet.h[i] += kh.h[i] * aa_wari_i;
+                    khp.h[i] += kh.h[i] * aa_wari_i;
                 }
                 ncut++;
             }
@@ -619,11 +619,11 @@ namespace VOL4_Win
                 }
                 kh_check(ref kh);
                 ms_to_xy(i2, j1, out hkyo, out htuk);
-                aa_wari_i = Math.Abs((xmax - hkyo) * (ymax - htuk));
+                aa_wari_i = Math.Abs((gx - hkyo) * (gy - htuk));
                 aa_wari += aa_wari_i;
                 for (i = 0; i < 20; i++)
                 {
-                    zet.h[i] += kh.h[i] * aa_wari_i;
+                    khp.h[i] += kh.h[i] * aa_wari_i;
                 }
                 ncut++;
             }
@@ -637,11 +637,11 @@ namespace VOL4_Win
                 }
                 kh_check(ref kh);
                 ms_to_xy(i1, j2, out hkyo, out htuk);
-                aa_wari_i = Math.Abs((xmax - hkyo) * (ymax - htuk));
+                aa_wari_i = Math.Abs((gx - hkyo) * (gy - htuk));
                 aa_wari += aa_wari_i;
                 for (i = 0; i < 20; i++)
                 {
-                    zet.h[i] += kh.h[i] * aa_wari_i;
+                    khp.h[i] += kh.h[i] * aa_wari_i;
                 }
                 ncut++;
             }
@@ -656,11 +656,11 @@ namespace VOL4_Win
                 }
                 kh_check(ref kh);
                 ms_to_xy(i1, j1, out hkyo, out htuk);
-                aa_wari_i = Math.Abs((xmax - hkyo) * (ymax - htuk));
+                aa_wari_i = Math.Abs((gx - hkyo) * (gy - htuk));
                 aa_wari += aa_wari_i;
                 for (i = 0; i < 20; i++)
                 {
-                    zet.h[i] += kh.h[i] * aa_wari_i;
+                    khp.h[i] += kh.h[i] * aa_wari_i;
                 }
                 ncut++;
             }
@@ -668,7 +668,7 @@ namespace VOL4_Win
             // corners have no data.
             for (i = 0; i < 20; i++)
             {
-                zet.h[i] /= aa_wari;
+                khp.h[i] /= aa_wari;
             }
 
 
@@ -676,122 +676,122 @@ namespace VOL4_Win
 
             if (vdc.kbsw == 1)
             {
-                vm.zc += zet.h[1];
+                vm.zc += khp.h[1];
             }
             else if (vdc.kbsw == 2)
             {
-                vm.zc += zet.h[0];
+                vm.zc += khp.h[0];
             }
             else
             {
-                vm.zc += (zet.h[0] + zet.h[1]) / 2;
+                vm.zc += (khp.h[0] + khp.h[1]) / 2;
             }
 
             if (vdc.kbsw == 1)
             {
-                vm.zb += zet.h[1];
+                vm.zb += khp.h[1];
             }
             else if (vdc.kbsw == 2)
             {
-                vm.zb += zet.h[0];
+                vm.zb += khp.h[0];
             }
             else
             {
-                vm.zb += (zet.h[0] + zet.h[1]) / 2;
+                vm.zb += (khp.h[0] + khp.h[1]) / 2;
             }
 
             // hkyo is reused here to hold the unrounded area aa; it is no longer a coordinate.
             hkyo = aa;
-            vm.v[12] = marume(zet.h[12] * hkyo, 2);
-            vm.v[13] = marume(zet.h[13] * hkyo, 2);
-            vm.v[16] = marume(zet.h[16] * hkyo, 2);
-            vm.v[17] = marume(zet.h[17] * hkyo, 2);
+            vm.v[12] = marume(khp.h[12] * hkyo, 2);
+            vm.v[13] = marume(khp.h[13] * hkyo, 2);
+            vm.v[16] = marume(khp.h[16] * hkyo, 2);
+            vm.v[17] = marume(khp.h[17] * hkyo, 2);
 
             // As in vcal2_2, h[1] is measured net of h[12] after v[12] is taken.
-            zet.h[1] -= zet.h[12];
+            khp.h[1] -= khp.h[12];
 
-            if (zet.h[0] > zet.h[1])
+            if (khp.h[0] > khp.h[1])
             {
-                vm.v[18] = marume((zet.h[0] - zet.h[1]) * hkyo, 2);
+                vm.v[18] = marume((khp.h[0] - khp.h[1]) * hkyo, 2);
             }
             else
             {
 
-                if (zet.h[1] > zet.h[0])
+                if (khp.h[1] > khp.h[0])
                 {
                     // Each term is rounded before the subtraction, so v[k] is a difference of
                     // rounded values. This keeps the reported parts consistent.
-                    vm.v[1] = marume((zet.h[1] - zet.h[0])
+                    vm.v[1] = marume((khp.h[1] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[2] > zet.h[0])
+                if (khp.h[2] > khp.h[0])
                 {
-                    vm.v[2] = marume((zet.h[2] - zet.h[0])
+                    vm.v[2] = marume((khp.h[2] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[1] -= marume((zet.h[2] - zet.h[0])
+                    vm.v[1] -= marume((khp.h[2] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[3] > zet.h[0])
+                if (khp.h[3] > khp.h[0])
                 {
-                    vm.v[3] = marume((zet.h[3] - zet.h[0])
+                    vm.v[3] = marume((khp.h[3] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[2] -= marume((zet.h[3] - zet.h[0])
+                    vm.v[2] -= marume((khp.h[3] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[4] > zet.h[0])
+                if (khp.h[4] > khp.h[0])
                 {
-                    vm.v[4] = marume((zet.h[4] - zet.h[0])
+                    vm.v[4] = marume((khp.h[4] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[3] -= marume((zet.h[4] - zet.h[0])
+                    vm.v[3] -= marume((khp.h[4] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[5] > zet.h[0])
+                if (khp.h[5] > khp.h[0])
                 {
-                    vm.v[5] = marume((zet.h[5] - zet.h[0])
+                    vm.v[5] = marume((khp.h[5] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[4] -= marume((zet.h[5] - zet.h[0])
+                    vm.v[4] -= marume((khp.h[5] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[6] > zet.h[0])
+                if (khp.h[6] > khp.h[0])
                 {
-                    vm.v[6] = marume((zet.h[6] - zet.h[0])
+                    vm.v[6] = marume((khp.h[6] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[5] -= marume((zet.h[6] - zet.h[0])
+                    vm.v[5] -= marume((khp.h[6] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[7] > zet.h[0])
+                if (khp.h[7] > khp.h[0])
                 {
-                    vm.v[7] = marume((zet.h[7] - zet.h[0])
+                    vm.v[7] = marume((khp.h[7] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[6] -= marume((zet.h[7] - zet.h[0])
+                    vm.v[6] -= marume((khp.h[7] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[8] > zet.h[0])
+                if (khp.h[8] > khp.h[0])
                 {
-                    vm.v[8] = marume((zet.h[8] - zet.h[0])
+                    vm.v[8] = marume((khp.h[8] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[7] -= marume((zet.h[8] - zet.h[0])
+                    vm.v[7] -= marume((khp.h[8] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[9] > zet.h[0])
+                if (khp.h[9] > khp.h[0])
                 {
-                    vm.v[9] = marume((zet.h[9] - zet.h[0])
+                    vm.v[9] = marume((khp.h[9] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[8] -= marume((zet.h[9] - zet.h[0])
+                    vm.v[8] -= marume((khp.h[9] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[10] > zet.h[0])
+                if (khp.h[10] > khp.h[0])
                 {
-                    vm.v[10] = marume((zet.h[10] - zet.h[0])
+                    vm.v[10] = marume((khp.h[10] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[9] -= marume((zet.h[10] - zet.h[0])
+                    vm.v[9] -= marume((khp.h[10] - khp.h[0])
                         * hkyo, 2);
                 }
-                if (zet.h[11] > zet.h[0])
+                if (khp.h[11] > khp.h[0])
                 {
-                    vm.v[11] = marume((zet.h[11] - zet.h[0])
+                    vm.v[11] = marume((khp.h[11] - khp.h[0])
                         * hkyo, 2);
-                    vm.v[10] -= marume((zet.h[11] - zet.h[0])
+                    vm.v[10] -= marume((khp.h[11] - khp.h[0])
                         * hkyo, 2);
                 }
             }

@@ -313,26 +313,26 @@ namespace VOL4_Win
                             csum1 = csum1 + vd.v[15];
                             bsum1 = bsum1 + vd.v[19];
 
-                            double[] yaw = new double[20];
+                            double[] vrit = new double[20];
                             // Each layer is rounded to 2 places after its factor and before
                             // summing. The factored totals can therefore differ from the raw total
                             // times the factor. For example 1.004 and 1.004 at factor 1 give 1.00
                             // + 1.00 = 2.00, not 2.008.
-                            for (int k = 0; k < 20; k++) yaw[k] = marume((vd.v[k] * vds.rit1[k]), 2);
-                            yaw[15] = 0.0;
-                            yaw[19] = 0.0;
-                            for (int k = 1; k < 15; k++) yaw[15] += yaw[k];
-                            for (int k = 16; k < 19; k++) yaw[19] += yaw[k];
-                            csum2 = csum2 + yaw[15];
-                            bsum2 = bsum2 + yaw[19];
+                            for (int k = 0; k < 20; k++) vrit[k] = marume((vd.v[k] * vds.rit1[k]), 2);
+                            vrit[15] = 0.0;
+                            vrit[19] = 0.0;
+                            for (int k = 1; k < 15; k++) vrit[15] += vrit[k];
+                            for (int k = 16; k < 19; k++) vrit[19] += vrit[k];
+                            csum2 = csum2 + vrit[15];
+                            bsum2 = bsum2 + vrit[19];
 
-                            for (int k = 0; k < 20; k++) yaw[k] = marume((vd.v[k] * vds.rit2[k]), 2);
-                            yaw[15] = 0.0;
-                            yaw[19] = 0.0;
-                            for (int k = 1; k < 15; k++) yaw[15] += yaw[k];
-                            for (int k = 16; k < 19; k++) yaw[19] += yaw[k];
-                            csum3 = csum3 + yaw[15];
-                            bsum3 = bsum3 + yaw[19];
+                            for (int k = 0; k < 20; k++) vrit[k] = marume((vd.v[k] * vds.rit2[k]), 2);
+                            vrit[15] = 0.0;
+                            vrit[19] = 0.0;
+                            for (int k = 1; k < 15; k++) vrit[15] += vrit[k];
+                            for (int k = 16; k < 19; k++) vrit[19] += vrit[k];
+                            csum3 = csum3 + vrit[15];
+                            bsum3 = bsum3 + vrit[19];
                         }
                     }
                 }
@@ -475,22 +475,22 @@ namespace VOL4_Win
                         csum1 = csum1 + vd.v[15];
                         bsum1 = bsum1 + vd.v[19];
 
-                        double[] yaw = new double[20];
-                        for (int k = 0; k < 20; k++) yaw[k] = marume((vd.v[k] * vds.rit1[k]), 2);
-                        yaw[15] = 0.0;
-                        yaw[19] = 0.0;
-                        for (int k = 1; k < 15; k++) yaw[15] += yaw[k];
-                        for (int k = 16; k < 19; k++) yaw[19] += yaw[k];
-                        csum2 = csum2 + yaw[15];
-                        bsum2 = bsum2 + yaw[19];
+                        double[] vrit = new double[20];
+                        for (int k = 0; k < 20; k++) vrit[k] = marume((vd.v[k] * vds.rit1[k]), 2);
+                        vrit[15] = 0.0;
+                        vrit[19] = 0.0;
+                        for (int k = 1; k < 15; k++) vrit[15] += vrit[k];
+                        for (int k = 16; k < 19; k++) vrit[19] += vrit[k];
+                        csum2 = csum2 + vrit[15];
+                        bsum2 = bsum2 + vrit[19];
 
-                        for (int k = 0; k < 20; k++) yaw[k] = marume((vd.v[k] * vds.rit2[k]), 2);
-                        yaw[15] = 0.0;
-                        yaw[19] = 0.0;
-                        for (int k = 1; k < 15; k++) yaw[15] += yaw[k];
-                        for (int k = 16; k < 19; k++) yaw[19] += yaw[k];
-                        csum3 = csum3 + yaw[15];
-                        bsum3 = bsum3 + yaw[19];
+                        for (int k = 0; k < 20; k++) vrit[k] = marume((vd.v[k] * vds.rit2[k]), 2);
+                        vrit[15] = 0.0;
+                        vrit[19] = 0.0;
+                        for (int k = 1; k < 15; k++) vrit[15] += vrit[k];
+                        for (int k = 16; k < 19; k++) vrit[19] += vrit[k];
+                        csum3 = csum3 + vrit[15];
+                        bsum3 = bsum3 + vrit[19];
                     }
                 }
             }
