@@ -31,8 +31,8 @@ namespace VOL4_Win
             for (i = 0; i < vhout.Count; i++)
             {
                 double[] duu = new double[DSO];
-                duu[24 - 1] = 0;
-                for (j = 0; j < 24 - 1; j++) duu[j] = 0;
+                duu[DSO - 1] = 0;
+                for (j = 0; j < DSO - 1; j++) duu[j] = 0;
                 // Only records with bk == 2 and bn equal to this section index count. Categories 1
                 // to 13 are summed from both vat and vst, and index 0 is left at zero.
                 for (j = 0; j < vat.Count; j++)
@@ -73,8 +73,8 @@ namespace VOL4_Win
             for (i = 0; i < vbplace.Count; i++)
             {
                 double[] duu = new double[DSO];
-                duu[24 - 1] = 0;
-                for (j = 0; j < 24 - 1; j++) duu[j] = 0;
+                duu[DSO - 1] = 0;
+                for (j = 0; j < DSO - 1; j++) duu[j] = 0;
                 // Base ground-line rows carry their whole volume in category 1 (index 1), and the
                 // same amount as the index 15 total.
                 duu[2 - 1] = vbplace[i].v;
@@ -236,7 +236,7 @@ namespace VOL4_Win
         public List<brinf> rb = new List<brinf>();
         public dspinf vdsp = new dspinf();
         public drwenv vdenv = new drwenv();
-        public layer_data[] lydata = new layer_data[42];
+        public layer_data[] lydata = new layer_data[lyCount];
         public haiinf vdsp2 = new haiinf();
         public List<haikeizu> gg = new List<haikeizu>();
         public List<haikeizu> kk = new List<haikeizu>();

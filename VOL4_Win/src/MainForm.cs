@@ -45,7 +45,7 @@ namespace VOL4_Win
 
 		public const double GOSA = 0.0001;
 		public const double PAI = 3.141592653589793;
-		public const int DSO = 24; //コンクリート面とトレーサー設定位置までの距離
+		public const int DSO = 24; //土量の分類数 (v[], w[] の大きさ)
 		public const int lyCount = 42;
 		public const int NMAX = 10000;
     
