@@ -333,7 +333,7 @@ namespace VOL4_Win
             string s10 = "";
             // su scales the remaining volume for display by 10^kt3. The format string uses kt3
             // decimals to match.
-            double su = Math.Pow(10, (double)vdc.kt3);
+            double su = Math.Pow(10, vdc.kt3);
             s10 = "運搬土量の初期配置をしています\u3000\u3000残り土量:{0:F" + vdc.kt3.ToString() + "}";
             while (true)
             {

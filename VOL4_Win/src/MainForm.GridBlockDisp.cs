@@ -269,7 +269,7 @@ namespace VOL4_Win
                         {
                             // Entries whose k is negative are present in the table but are not
                             // drawn.
-                            if (vkh[(int)vkhc[i]].k >= 0)
+                            if (vkh[vkhc[i]].k >= 0)
                             {
                                 ms_to_xy(j, k, out xh, out yh);
                                 disp_xy(xh, yh, out xy0, out xy1, 1);
@@ -362,15 +362,15 @@ namespace VOL4_Win
                                             // The presence check always uses vmv, even when the
                                             // values come from vmv2, so both tables must share the
                                             // vmvc indexing.
-                                            if (vmv[(int)vmvc[nnp]].k >= 0)
+                                            if (vmv[vmvc[nnp]].k >= 0)
                                             {
                                                 if (Flg == 0)
                                                 {
-                                                    mvd = new mvdata(vmv[(int)vmvc[nnp]]);
+                                                    mvd = new mvdata(vmv[vmvc[nnp]]);
                                                 }
                                                 else
                                                 {
-                                                    mvd = new mvdata(vmv2[(int)vmvc[nnp]]);
+                                                    mvd = new mvdata(vmv2[vmvc[nnp]]);
                                                 }
                                                 //格子点座標計算格子点上（四角）
                                                 if ((Flg == 0) && (vdsp.mvsw != 1))
@@ -467,15 +467,15 @@ namespace VOL4_Win
                                         int nnp = find_mv(j, nn, kno);
                                         if (nnp >= 0)
                                         {
-                                            if (vmv[(int)vmvc[nnp]].k >= 0)
+                                            if (vmv[vmvc[nnp]].k >= 0)
                                             {
                                                 if (Flg == 0)
                                                 {
-                                                    mvd = new mvdata(vmv[(int)vmvc[nnp]]);
+                                                    mvd = new mvdata(vmv[vmvc[nnp]]);
                                                 }
                                                 else
                                                 {
-                                                    mvd = new mvdata(vmv2[(int)vmvc[nnp]]);
+                                                    mvd = new mvdata(vmv2[vmvc[nnp]]);
                                                 }
                                                 //格子点座標計算格子点上（四角）
                                                 if ((Flg == 0) && (vdsp.mvsw != 1))
@@ -655,9 +655,9 @@ namespace VOL4_Win
                                             // Presence is checked in vmv while the drawn values
                                             // come from vmv2, so the two tables are expected to
                                             // line up through vmvc.
-                                            if (vmv[(int)vmvc[n]].k >= 0)
+                                            if (vmv[vmvc[n]].k >= 0)
                                             {
-                                                mvd = new mvdata(vmv2[(int)vmvc[n]]);
+                                                mvd = new mvdata(vmv2[vmvc[n]]);
                                                 //障害物の有無によって表示を変える
                                                 //データあり＆＆vc＞vb
                                                 if (mvd.vc > mvd.vb)
@@ -741,9 +741,9 @@ namespace VOL4_Win
                                         n = find_mv(i, k, ikno2);
                                         if (n >= 0)
                                         {
-                                            if (vmv[(int)vmvc[n]].k >= 0)
+                                            if (vmv[vmvc[n]].k >= 0)
                                             {
-                                                mvd = new mvdata(vmv2[(int)vmvc[n]]);
+                                                mvd = new mvdata(vmv2[vmvc[n]]);
                                                 //障害物の有無によって表示を変える
                                                 //データあり＆＆vc＞vb
                                                 if (mvd.vc > mvd.vb)
@@ -1530,10 +1530,10 @@ namespace VOL4_Win
                             {
                                 // Only height points whose pn is positive join the polyline. The
                                 // others are passed over without moving the current point.
-                                if (vukt[(int)atd.ku[k]].pn > 0)
+                                if (vukt[atd.ku[k]].pn > 0)
                                 {
                                     //座標変換
-                                    disp_xy(marume(vukt[(int)atd.ku[k]].px, 4), marume(vukt[(int)atd.ku[k]].py, 4), out x2, out y2, 1);
+                                    disp_xy(marume(vukt[atd.ku[k]].px, 4), marume(vukt[atd.ku[k]].py, 4), out x2, out y2, 1);
                                     if (((fXMin <= x1) || (fXMin <= x2)) && ((fYMin <= y1) || (fYMin <= y2)) && ((fXMax >= x1) || (fXMax >= x2)) && ((fYMax >= y1) || (fYMax >= y2)))
                                     {
                                         g.DrawLine(ppen, x1 , y1, x2, y2);
@@ -1606,10 +1606,10 @@ namespace VOL4_Win
                             //高さ孔配列数分表示
                             for (k = 0; k < atd.ku.Count; k++)
                             {
-                                if (vukt[(int)atd.ku[k]].pn > 0)
+                                if (vukt[atd.ku[k]].pn > 0)
                                 {
                                     //座標変換
-                                    disp_xy(marume(vukt[(int)atd.ku[k]].px, 4), marume(vukt[(int)atd.ku[k]].py, 4), out x2, out y2, 1);
+                                    disp_xy(marume(vukt[atd.ku[k]].px, 4), marume(vukt[atd.ku[k]].py, 4), out x2, out y2, 1);
                                     if (((fXMin <= x1) || (fXMin <= x2)) && ((fYMin <= y1) || (fYMin <= y2)) && ((fXMax >= x1) || (fXMax >= x2)) && ((fYMax >= y1) || (fYMax >= y2)))
                                     {
                                         g.DrawLine(ppen, x1, y1, x2, y2);

@@ -812,7 +812,7 @@ namespace VOL4_Win {
                 // Digits before the point plus one: for dat 123.4, Log10(123.1)+2 gives 4.09, so
                 // floor is 4; the +0.1 keeps exact powers of ten such as 100 from landing just
                 // under an integer.
-                digits = Math.Log10(Math.Floor((double)(digits + 0.5)) + 0.1) + 2.0;
+                digits = Math.Log10(Math.Floor(digits + 0.5) + 0.1) + 2.0;
                 if (count < 0) {
                     digits -= 1.0;
                 }
@@ -829,7 +829,7 @@ namespace VOL4_Win {
             offAngle = 0.0;
             // A segment shorter than 0.001 in both axes keeps angle 0 instead of taking Atan2 of
             // near-zero differences.
-            if ((Math.Abs((double)(xa - xb)) > 0.001) || (Math.Abs((double)(ya - yb)) > 0.001)) {
+            if ((Math.Abs(xa - xb) > 0.001) || (Math.Abs(ya - yb) > 0.001)) {
                 baseAngle = Math.Atan2(yb - ya, xb - xa);
             }
             // Atan2(0,0) is skipped; with dl and offset both tiny the label stays at A.
@@ -841,7 +841,7 @@ namespace VOL4_Win {
             dist = Math.Sqrt((dl * dl) + (offset * offset));
             xk = xa + (dist * Math.Cos(offAngle + baseAngle));
             yk = ya + (dist * Math.Sin(offAngle + baseAngle));
-            rd = (baseAngle * 180.0) / 3.1415926535897931;
+            rd = (baseAngle * 180.0) / PAI;
         }
 
         /// <summary>

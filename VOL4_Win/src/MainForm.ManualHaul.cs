@@ -114,8 +114,8 @@ namespace VOL4_Win
 					// Only moves of the current group are handled, and only those with both a cut
 					// total (v[15]) and a fill total (v[19]) above 1e-7.
 					if (vst[l].k != m1)	continue;
-					if(vst[l].v[15] < (double)0.0000001)	continue;
-					if(vst[l].v[19] < (double)0.0000001)	continue;
+					if(vst[l].v[15] < 0.0000001)	continue;
+					if(vst[l].v[19] < 0.0000001)	continue;
 
 					//対象手動運土情報を作業用配列にコピーする
 					wk1 = new stdata(vst[l]);
@@ -235,7 +235,7 @@ namespace VOL4_Win
 					{
 						if (marume(wk1.v[n], 2) > bt[n])
 						{
-							wk1.v[n] = (double)bt[n];
+							wk1.v[n] = bt[n];
 							f = -1;
 						}
 					}
@@ -261,18 +261,18 @@ namespace VOL4_Win
 						// and wt is vt times lt, rounded to 5 places.
 						if (wk1.v[15] < wk1.v[19])
 						{
-							wk1.vt = (double)wk1.v[15];
+							wk1.vt = wk1.v[15];
 						}
 						else
 						{
-							wk1.vt = (double)wk1.v[19];
+							wk1.vt = wk1.v[19];
 						}
-						wk1.wt=(double)marume(wk1.vt * wk1.lt,5);
+						wk1.wt=marume(wk1.vt * wk1.lt,5);
 					}
 
 
 					//値が登録出来ないときは、除去リストに登録
-					if (wk1.vt < (double)0.0000001)
+					if (wk1.vt < 0.0000001)
 					{
 						vst[l].ck = -1;
 						ck = 1;
@@ -292,7 +292,7 @@ namespace VOL4_Win
 							d2 = wk1.v[15];
 							for(n=1;n<14;n++){
 								if(d2>0.0){
-									st[n]=(double)marume((wk1.v[n]*d1/d2),2);
+									st[n]=marume((wk1.v[n]*d1/d2),2);
 								}
 								else{
 									st[n]=0.0;
@@ -314,7 +314,7 @@ namespace VOL4_Win
 							d2 = wk1.v[19];
 							for(n=16;n<19;n++){
 								if(d2>0.0){
-									st[n]=(double)marume((wk1.v[n]*d1/d2),2);
+									st[n]=marume((wk1.v[n]*d1/d2),2);
 								}
 								else{
 									st[n]=0.0;
@@ -331,7 +331,7 @@ namespace VOL4_Win
 						for(n=0;n<20;n++){
 							// The weighted values w are rebuilt from the scaled volumes, and their
 							// totals are summed from the rounded slots rather than scaled again.
-							wk1.w[n]=(double)marume(wk1.v[n] * wk1.lt,5);
+							wk1.w[n]=marume(wk1.v[n] * wk1.lt,5);
 						}
 
 						wk1.w[15]=0;
@@ -396,7 +396,7 @@ namespace VOL4_Win
 							m2++;
 						}
 					}
-					vst[l].no = (int)m2;
+					vst[l].no = m2;
 				}
 				
 			}
@@ -422,11 +422,11 @@ namespace VOL4_Win
 			if (vst[no].ck == 0)
 			{
 
-				vbv3[vst[no].cn].v[15] = (double)0.0F;
+				vbv3[vst[no].cn].v[15] = 0.0;
 				for (i = 1; i < 14; i++)
 				{
 					
-					vbv3[vst[no].cn].v[i] = (double)marume(vbv3[vst[no].cn].v[i],2) - (double)marume(vst[no].v[i],2);
+					vbv3[vst[no].cn].v[i] = marume(vbv3[vst[no].cn].v[i],2) - marume(vst[no].v[i],2);
 					vbv3[vst[no].cn].v[15] += vbv3[vst[no].cn].v[i];
 				}
 				vbv3[vst[no].cn].vc = vbv3[vst[no].cn].v[15];
@@ -434,10 +434,10 @@ namespace VOL4_Win
 			}
 			else
 			{
-				vhio3[vst[no].cn].v[15] = (double)0.0F;
+				vhio3[vst[no].cn].v[15] = 0.0;
 				for (i = 1; i < 14; i++)
 				{
-					vhio3[vst[no].cn].v[i] = (double)marume(vhio3[vst[no].cn].v[i],2) - (double)marume(vst[no].v[i],2);
+					vhio3[vst[no].cn].v[i] = marume(vhio3[vst[no].cn].v[i],2) - marume(vst[no].v[i],2);
 					vhio3[vst[no].cn].v[15] += vhio3[vst[no].cn].v[i];
 				}
 				vhio3[vst[no].cn].vs = vhio3[vst[no].cn].v[15];
@@ -447,10 +447,10 @@ namespace VOL4_Win
 			if (vst[no].bk == 0)
 			{
 
-				vbv3[vst[no].bn].v[19] = (double)0.0F;
+				vbv3[vst[no].bn].v[19] = 0.0;
 				for (i = 16; i < 19; i++)
 				{
-					vbv3[vst[no].bn].v[i] =(double)marume(vbv3[vst[no].bn].v[i],2) - (double)marume(vst[no].v[i],2);
+					vbv3[vst[no].bn].v[i] =marume(vbv3[vst[no].bn].v[i],2) - marume(vst[no].v[i],2);
 					vbv3[vst[no].bn].v[19] += vbv3[vst[no].bn].v[i];
 				}
 				vbv3[vst[no].bn].vb = vbv3[vst[no].bn].v[19];
@@ -458,7 +458,7 @@ namespace VOL4_Win
 			else if (vst[no].bk == 2)
 			{
 
-				vhout3[vst[no].bn].v = (double)marume(vhout3[vst[no].bn].v,2) - (double)marume(vst[no].vt,2);
+				vhout3[vst[no].bn].v = marume(vhout3[vst[no].bn].v,2) - marume(vst[no].vt,2);
 			}
 			else
 			{
@@ -466,7 +466,7 @@ namespace VOL4_Win
 				vhio3[vst[no].bn].v[15] = 0;
 				for (i = 1; i < 14; i++)
 				{
-					vhio3[vst[no].bn].v[i] = (double)marume(vhio3[vst[no].bn].v[i],2) + (double)marume(vst[no].v[i],2);
+					vhio3[vst[no].bn].v[i] = marume(vhio3[vst[no].bn].v[i],2) + marume(vst[no].v[i],2);
 					vhio3[vst[no].bn].v[15] += vhio3[vst[no].bn].v[i];
 				}
 				vhio3[vst[no].bn].vs = vhio3[vst[no].bn].v[15];
@@ -501,20 +501,20 @@ namespace VOL4_Win
 			if (vst[no].ck == 0)
 			{
 
-				vbv3[vst[no].cn].v[15] = (double)0.0F;
+				vbv3[vst[no].cn].v[15] = 0.0;
 				for (i = 1; i < 14; i++)
 				{
-					vbv3[vst[no].cn].v[i] = (double)marume(vbv3[vst[no].cn].v[i],2) + (double)marume(vst[no].v[i],2);
+					vbv3[vst[no].cn].v[i] = marume(vbv3[vst[no].cn].v[i],2) + marume(vst[no].v[i],2);
 					vbv3[vst[no].cn].v[15] += vbv3[vst[no].cn].v[i];
 				}
 				vbv3[vst[no].cn].vc = vbv3[vst[no].cn].v[15];
 			}
 			else
 			{
-				vhio3[vst[no].cn].v[15] = (double)0.0F;
+				vhio3[vst[no].cn].v[15] = 0.0;
 				for (i = 1; i < 14; i++)
 				{
-					vhio3[vst[no].cn].v[i] = (double)marume(vhio3[vst[no].cn].v[i],2) + (double)marume(vst[no].v[i],2);
+					vhio3[vst[no].cn].v[i] = marume(vhio3[vst[no].cn].v[i],2) + marume(vst[no].v[i],2);
 					vhio3[vst[no].cn].v[15] += vhio3[vst[no].cn].v[i];
 				}
 				vhio3[vst[no].cn].vs = vhio3[vst[no].cn].v[15];
@@ -523,10 +523,10 @@ namespace VOL4_Win
 
 			if (vst[no].bk == 0)
 			{
-				vbv3[vst[no].bn].v[19] = (double)0.0F;
+				vbv3[vst[no].bn].v[19] = 0.0;
 				for (i = 16; i < 19; i++)
 				{
-					vbv3[vst[no].bn].v[i] = (double)marume(vbv3[vst[no].bn].v[i],2) + (double)marume(vst[no].v[i],2);
+					vbv3[vst[no].bn].v[i] = marume(vbv3[vst[no].bn].v[i],2) + marume(vst[no].v[i],2);
 					vbv3[vst[no].bn].v[19] += vbv3[vst[no].bn].v[i];
 				}
 				vbv3[vst[no].bn].vb = vbv3[vst[no].bn].v[19];
@@ -534,18 +534,18 @@ namespace VOL4_Win
 			else if (vst[no].bk == 2)
 			{
 
-				vhout3[vst[no].bn].v = (double)marume(vhout3[vst[no].bn].v,2) + (double)marume(vst[no].vt,2);
+				vhout3[vst[no].bn].v = marume(vhout3[vst[no].bn].v,2) + marume(vst[no].vt,2);
 			}
 			else
 			{
 				vhio3[vst[no].bn].v[15] = 0;
 				for (i = 1; i < 14; i++)
 				{
-					vhio3[vst[no].bn].v[i] = (double)marume(vhio3[vst[no].bn].v[i],2) - (double)marume(vst[no].v[i],2);
+					vhio3[vst[no].bn].v[i] = marume(vhio3[vst[no].bn].v[i],2) - marume(vst[no].v[i],2);
 					// When the vhio3 target is undone, each slot is held at zero or above.
 					if (vhio3[vst[no].bn].v[i] < 0)
 					{
-						vhio3[vst[no].bn].v[i] = (double)0.0F;
+						vhio3[vst[no].bn].v[i] = 0.0;
 					}
 					vhio3[vst[no].bn].v[15] += vhio3[vst[no].bn].v[i];
 				}
@@ -580,12 +580,12 @@ namespace VOL4_Win
 
 			// px = (|AB| + rl) / |AB| moves B along AB by rl; a negative rl shortens the line.
 			// Example: A(0,0), B(3,4), rl = 5 gives px = 2, so the result is (6,8).
-			double kr=(double)(Math.Sqrt((xa-xb)*(xa-xb)+(ya-yb)*(ya-yb)));
-			if(Math.Abs(kr)<(double)1E-10)	return -1;
+			double kr=Math.Sqrt((xa-xb)*(xa-xb)+(ya-yb)*(ya-yb));
+			if(Math.Abs(kr)<1E-10)	return -1;
 			double px=(kr+rl)/kr;
 
-			xk = (double)(xa * (1.0F - px) + px * xb);
-			yk = (double)(ya * (1.0F - px) + px * yb);
+			xk = xa * (1.0 - px) + px * xb;
+			yk = ya * (1.0 - px) + px * yb;
 
 
 			return 0;
@@ -612,13 +612,13 @@ namespace VOL4_Win
 			xk = 0;
 			yk = 0;
 
-			double kr=(double)(Math.Sqrt((xa-xb)*(xa-xb)+(ya-yb)*(ya-yb)));
-			if(Math.Abs(kr)<(double)1E-10)	return -1;
+			double kr=Math.Sqrt((xa-xb)*(xa-xb)+(ya-yb)*(ya-yb));
+			if(Math.Abs(kr)<1E-10)	return -1;
 
 			double px=rl/kr;
 
-			xk = (double)(xb * (1.0F - px) + px * ((xb-yb)+ya));
-			yk = (double)(yb * (1.0F - px) + px * ((yb-xa)+xb));
+			xk = xb * (1.0 - px) + px * ((xb-yb)+ya);
+			yk = yb * (1.0 - px) + px * ((yb-xa)+xb);
 
 			return 0;
 		}
@@ -727,11 +727,11 @@ namespace VOL4_Win
 			double pa=Math.Sqrt((xb-xa)*(xb-xa)+(yb-ya)*(yb-ya));
 			// For a zero-length line, this returns the plain distance to A, which is never
 			// negative.
-			if(pa<(double)1E-10)	return (double)(Math.Sqrt((xc-xa)*(xc-xa)+(yc-ya)*(yc-ya)));
+			if(pa<1E-10)	return Math.Sqrt((xc-xa)*(xc-xa)+(yc-ya)*(yc-ya));
 
 			// Dividing the cross product by |AB| gives a signed distance. It is positive when C is
 			// to the left of A→B.
-			return (double)(jcal_vec2(xa, ya, xb, yb, xa, ya, xc, yc)/pa);
+			return jcal_vec2(xa, ya, xb, yb, xa, ya, xc, yc)/pa;
 		}
 		///<summary>
 		///線分から点までの最短距離
@@ -749,7 +749,7 @@ namespace VOL4_Win
 			//始点と終点が同じとき
 			if (Math.Sqrt((xb - xa) * (xb - xa) + (yb - ya) * (yb - ya)) < 1E-10)
 			{
-				return (double)Math.Sqrt((xc - xa) * (xc - xa) + (yc - ya) * (yc - ya));
+				return Math.Sqrt((xc - xa) * (xc - xa) + (yc - ya) * (yc - ya));
 			}
 
 			double w1, w2, w3, w4;
@@ -757,12 +757,12 @@ namespace VOL4_Win
 			//垂線交点が線分上にあるとき
 			if (jcal_asi(xa, ya, xb, yb, xc, yc, out w3, out w4) == 0)
 			{
-				return (double)Math.Sqrt((xc - w3) * (xc - w3) + (yc - w4) * (yc - w4));
+				return Math.Sqrt((xc - w3) * (xc - w3) + (yc - w4) * (yc - w4));
 			}
 
 			//交点が無いとき
-			w1 = (double)Math.Sqrt((xc - xa) * (xc - xa) + (yc - ya) * (yc - ya));
-			w2 = (double)Math.Sqrt((xc - xb) * (xc - xb) + (yc - yb) * (yc - yb));
+			w1 = Math.Sqrt((xc - xa) * (xc - xa) + (yc - ya) * (yc - ya));
+			w2 = Math.Sqrt((xc - xb) * (xc - xb) + (yc - yb) * (yc - yb));
 			if (w1 < w2)
 			{
 				return w1;
@@ -801,23 +801,23 @@ namespace VOL4_Win
 			// direction.
 			wy1=marume(vkkt[k1].py,4) - gmy ;
 			wx1=marume(vkkt[k1].px,4) - gmx;
-			if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk1=0;
+			if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk1=0;
 			else 	wk1=Math.Atan2(wy1, wx1);
 			wy1=marume(vkkt[k2].py,4) - gmy;
 			wx1=marume(vkkt[k2].px,4) - gmx;
-			if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk2=0;
+			if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk2=0;
 			else 	wk2=Math.Atan2(wy1, wx1);
 
 			wk3=wk1-wk2;
-			if(wk3<0)	wk3+=(double)(2.0F*PAI);
+			if(wk3<0)	wk3+=2.0*PAI;
 			if( wk3 > PAI)
 			{
 				int ww=k1;
 				k1=k2;
 				k2=ww;
 			}
-			gai.Add(new ptdata(k1, (double)marume(vkkt[k1].px,4),(double)marume(vkkt[k1].py,4)));
-			gai.Add(new ptdata(k2, (double)marume(vkkt[k2].px,4),(double)marume(vkkt[k2].py,4)));
+			gai.Add(new ptdata(k1, marume(vkkt[k1].px,4),marume(vkkt[k1].py,4)));
+			gai.Add(new ptdata(k2, marume(vkkt[k2].px,4),marume(vkkt[k2].py,4)));
 
 			for (; ; ) {
 				// 999.9 is larger than any angle in [0, 2π), so the first candidate is always
@@ -848,18 +848,18 @@ namespace VOL4_Win
 
 					wy1=marume(vkkt[k1].py,4) - marume(vkkt[k2].py,4);
 					wx1=marume(vkkt[k1].px,4) - marume(vkkt[k2].px,4);
-					if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk1=0;
+					if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk1=0;
 					else 	wk1=Math.Atan2(wy1, wx1);
 					wy1=marume(vkkt[m2].py,4) - marume(vkkt[k2].py,4);
 					wx1=marume(vkkt[m2].px,4) - marume(vkkt[k2].px,4);
-					if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk2=0;
+					if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk2=0;
 					else 	wk2=Math.Atan2(wy1, wx1);
 
 					// This is the counter-clockwise angle from the back-direction (k2→k1) to the
 					// candidate k2→m2. The smallest angle wins, and on a tie the later line wins
 					// because of >=.
 					wk1=wk2-wk1;
-					if(wk1 < 0) 	wk1+=(double)(2.0F*PAI);
+					if(wk1 < 0) 	wk1+=2.0*PAI;
 					if(wk3 >= wk1){
 						wk3=wk1;
 						s1=m2;
@@ -871,7 +871,7 @@ namespace VOL4_Win
 				//次の座標が見つからないとき（正常にループしていたらこの状態は存在しない）
 				if(s1<0)	return -1;
 
-				gai.Add(new ptdata(s1, (double)marume(vkkt[s1].px,4),(double)marume(vkkt[s1].py,4)));
+				gai.Add(new ptdata(s1, marume(vkkt[s1].px,4),marume(vkkt[s1].py,4)));
 				if(s1==gai[0].pn)	break;
 
 				k1=k2;
@@ -908,23 +908,23 @@ namespace VOL4_Win
 
 			wy1=marume(vpkt[k1].py,4) - gmy ;
 			wx1=marume(vpkt[k1].px,4) - gmx;
-			if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk1=0;
+			if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk1=0;
 			else 	wk1=Math.Atan2(wy1, wx1);
 			wy1=marume(vpkt[k2].py,4) - gmy;
 			wx1=marume(vpkt[k2].px,4) - gmx;
-			if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk2=0;
+			if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk2=0;
 			else 	wk2=Math.Atan2(wy1, wx1);
 
 			wk3=wk1-wk2;
-			if(wk3<0)	wk3+=(double)(2.0F*PAI);
+			if(wk3<0)	wk3+=2.0*PAI;
 			if( wk3 > PAI)
 			{
 				int ww=k1;
 				k1=k2;
 				k2=ww;
 			}
-			gai.Add(new ptdata(k1, (double)marume(vpkt[k1].px,4),(double)marume(vpkt[k1].py,4)));
-			gai.Add(new ptdata(k2, (double)marume(vpkt[k2].px,4),(double)marume(vpkt[k2].py,4)));
+			gai.Add(new ptdata(k1, marume(vpkt[k1].px,4),marume(vpkt[k1].py,4)));
+			gai.Add(new ptdata(k2, marume(vpkt[k2].px,4),marume(vpkt[k2].py,4)));
 
 			for (; ; ) {
 				wk3=999.9;
@@ -953,15 +953,15 @@ namespace VOL4_Win
 
 					wy1=marume(vpkt[k1].py,4) - marume(vpkt[k2].py,4);
 					wx1=marume(vpkt[k1].px,4) - marume(vpkt[k2].px,4);
-					if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk1=0;
+					if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk1=0;
 					else 	wk1=Math.Atan2(wy1, wx1);
 					wy1=marume(vpkt[m2].py,4) - marume(vpkt[k2].py,4);
 					wx1=marume(vpkt[m2].px,4) - marume(vpkt[k2].px,4);
-					if(Math.Abs(wy1)<(double)1E-06 && Math.Abs(wx1) < (double)1E-06) 	wk2=0;
+					if(Math.Abs(wy1)<1E-06 && Math.Abs(wx1) < 1E-06) 	wk2=0;
 					else 	wk2=Math.Atan2(wy1, wx1);
 
 					wk1=wk2-wk1;
-					if(wk1 < 0) 	wk1+=(double)(2.0F*PAI);
+					if(wk1 < 0) 	wk1+=2.0*PAI;
 					if(wk3 >= wk1){
 						wk3=wk1;
 						s1=m2;
@@ -973,7 +973,7 @@ namespace VOL4_Win
 				//次の座標が見つからないとき（正常にループしていたらこの状態は存在しない）
 				if(s1<0)	return -1;
 
-				gai.Add(new ptdata(s1, (double)marume(vpkt[s1].px,4),(double)marume(vpkt[s1].py,4)));
+				gai.Add(new ptdata(s1, marume(vpkt[s1].px,4),marume(vpkt[s1].py,4)));
 				if(s1==gai[0].pn)	break;
 
 
@@ -1019,8 +1019,8 @@ namespace VOL4_Win
 				if(wx1<-ww && wx2 < -ww)	continue;
 				if(wy1>ww && wy2 > ww)	continue;
 				if(wy1<-ww && wy2 < -ww)	continue;
-				double px=(double)0.0;
-				double py=(double)0.0;
+				double px=0.0;
+				double py=0.0;
 				double wl;
 				//対象座標から線分への垂線交点
 				if (jcal_asi(wx1, wy1,  wx2, wy2, 0.0, 0.0, out px, out py) == 0)
@@ -1068,8 +1068,8 @@ namespace VOL4_Win
 				if(wx1<-ww && wx2 < -ww)	continue;
 				if(wy1>ww && wy2 > ww)	continue;
 				if(wy1<-ww && wy2 < -ww)	continue;
-				double px=(double)0.0;
-				double py=(double)0.0;
+				double px=0.0;
+				double py=0.0;
 				double wl;
 				//対象座標から線分への垂線交点
 				if (jcal_asi(wx1, wy1,  wx2, wy2, 0.0, 0.0, out px, out py) == 0)

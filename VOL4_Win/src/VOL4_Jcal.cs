@@ -37,7 +37,7 @@ internal static class VOL4_Jcal
 			double cb=jcal_vec2(xc, yc, xd, yd, xa, ya, xb, yb);
 			double ka=jcal_vec2(xa, ya, xc, yc, xc, yc, xd, yd);
 			double kb=jcal_vec2(xc, yc, xa, ya, xa, ya, xb, yb);
-			if(Math.Abs(ca)<(double)1E-10)	return -1;
+			if(Math.Abs(ca)<1E-10)	return -1;
 
 			double ra,rb;
 			// ra is the position along AB and rb the position along CD, where 0 is the start and 1
@@ -48,25 +48,25 @@ internal static class VOL4_Jcal
 			//比率の小さいほうの線分から交点座標を求める
 			if (Math.Abs(ra) <= Math.Abs(rb))
 			{
-				xk = (double)(xa * (1.0F - ra) + ra * xb);
-				yk = (double)(ya * (1.0F - ra) + ra * yb);
+				xk = xa * (1.0 - ra) + ra * xb;
+				yk = ya * (1.0 - ra) + ra * yb;
 			}
 			else
 			{
-				xk = (double)(xc * (1.0F - rb) + rb * xd);
-				yk = (double)(yc * (1.0F - rb) + rb * yd);
+				xk = xc * (1.0 - rb) + rb * xd;
+				yk = yc * (1.0 - rb) + rb * yd;
 			}
 
 			//処理の結果を返します
 			int ck=0;
 
 			//線分1上に交差点が見当たらない
-			if (ra < (double)-1E-09 || ra > (double)1.000000001)
+			if (ra < -1E-09 || ra > 1.000000001)
 			{
 				ck++;
 			}
 			//線分2上に交差点が見当たらない
-			if (rb < (double)-1E-09 || rb > (double)1.000000001)
+			if (rb < -1E-09 || rb > 1.000000001)
 			{
 				ck +=2;
 			}
@@ -100,13 +100,13 @@ internal static class VOL4_Jcal
 			xk = 0;
 			yk = 0;
 
-			if(Math.Abs(rr)<(double)1E-10)	return -1;
+			if(Math.Abs(rr)<1E-10)	return -1;
 
 			kr=kr/rr;
 
-			xk=(double)(xa*(1.0-kr)+kr*xb);
-			yk=(double)(ya*(1.0-kr)+kr*yb);
-			if(kr<=(double)1.0 && kr>=(double)0.0){
+			xk=xa*(1.0-kr)+kr*xb;
+			yk=ya*(1.0-kr)+kr*yb;
+			if(kr<=1.0 && kr>=0.0){
 				return 0;
 			}
 
@@ -129,7 +129,7 @@ internal static class VOL4_Jcal
 		public static double jcal_vec1(double xa, double ya, double xb, double yb, double xc, double yc, double xd,double yd)
 		{
 			// Dot product of AB and CD.
-			return (double)((xb-xa)*(xd-xc)+(yb-ya)*(yd-yc));
+			return (xb-xa)*(xd-xc)+(yb-ya)*(yd-yc);
 		}
 		///<summary>
 		///2線のベクトルの外積
@@ -147,6 +147,6 @@ internal static class VOL4_Jcal
 		public static double jcal_vec2(double xa, double ya, double xb, double yb, double xc, double yc, double xd,double yd)
 		{
 			// Cross product of AB and CD. It is positive when CD turns counter-clockwise from AB.
-			return (double)((xb-xa)*(yd-yc)-(yb-ya)*(xd-xc));
+			return (xb-xa)*(yd-yc)-(yb-ya)*(xd-xc);
 		}
 }
