@@ -309,10 +309,9 @@ namespace VOL4_Odan
                 return;
             }
 
-            string path = openFileDialog1.FileName;
             // Mode 1 reads from an od6 file but does not make it the current file: fname and the
             // title are left alone.
-            if (od6_Read(path, 1) == true)
+            if (od6_Read(openFileDialog1.FileName, 1) == true)
             {
                 if (oDan.Count > 0)
                 {
@@ -790,8 +789,7 @@ namespace VOL4_Odan
                 {
                     case MouseButtons.Left:
                         // 原点移動
-                        Point apos = Cursor.Position;
-                        Point pos = pictureBox1.PointToClient(apos);
+                        Point pos = pictureBox1.PointToClient(Cursor.Position);
                         // The press point starts both corners of the rectangle; mode 131 means the
                         // rectangle is being dragged.
                         env.msx = pos.X; env.msy = pos.Y;
@@ -819,8 +817,7 @@ namespace VOL4_Odan
                 switch (e.Button)
                 {
                     case MouseButtons.Left:
-                        Point apos = Cursor.Position;
-                        Point pos = pictureBox1.PointToClient(apos);
+                        Point pos = pictureBox1.PointToClient(Cursor.Position);
                         env.msx = pos.X; env.msy = pos.Y;
                         env.mex = pos.X; env.mey = pos.Y;
                         env.mouse_mode = 141;
@@ -846,8 +843,7 @@ namespace VOL4_Odan
                 {
                     case MouseButtons.Left:
                         // 原点移動
-                        Point apos = Cursor.Position;
-                        Point pos = pictureBox1.PointToClient(apos);
+                        Point pos = pictureBox1.PointToClient(Cursor.Position);
                         this.Cursor = gHand;
                         env.msx = pos.X; env.msy = pos.Y;
                         env.mex = pos.X; env.mey = pos.Y;

@@ -606,10 +606,9 @@ namespace VOL4_Win
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                string ftemp = openFileDialog1.FileName;
                 // Mode 1 reads conditions only. Earlier results may no longer match, hence the
                 // prompt to recalculate.
-                if (vd6_read(ftemp, 1) == true)
+                if (vd6_read(openFileDialog1.FileName, 1) == true)
                 {
                     MsgBox("条件を変更すると計算結果が異なることがあります。再計算を行ってください。");
                 }

@@ -340,8 +340,7 @@ namespace VOL4_Win {
 									}
 								}
 								if (i3 == i2) {
-									string ss = vkkg[i2].pn.ToString();
-									ComboKouku.Items.Add(ss);
+									ComboKouku.Items.Add(vkkg[i2].pn.ToString());
 									if (vdsp.kno == vkkg[i2].pn) {
 										ComboKouku.SelectedIndex = kno2;
 									}

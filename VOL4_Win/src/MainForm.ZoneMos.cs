@@ -133,8 +133,7 @@ namespace VOL4_Win
                                         if (m != i)
                                             continue;
 
-                                        string buff = vkkg[i].pn.ToString();
-                                        ComboKouku.Items.Add(buff);
+                                        ComboKouku.Items.Add(vkkg[i].pn.ToString());
                                         if (vdsp.kno == vkkg[i].pn)
                                         {
                                             ComboKouku.SelectedIndex = j;
@@ -204,8 +203,7 @@ namespace VOL4_Win
                                         if (m != i)
                                             continue;
 
-                                        string buff = vkkg[i].pn.ToString();
-                                        ComboKouku.Items.Add(buff);
+                                        ComboKouku.Items.Add(vkkg[i].pn.ToString());
                                         if (vdsp.kno == vkkg[i].pn)
                                         {
                                             ComboKouku.SelectedIndex = j;
@@ -256,8 +254,7 @@ namespace VOL4_Win
                                         if (m != i)
                                             continue;
 
-                                        string buff = vkkg[i].pn.ToString();
-                                        ComboKouku.Items.Add(buff);
+                                        ComboKouku.Items.Add(vkkg[i].pn.ToString());
                                         if (vdsp.kno == vkkg[i].pn)
                                         {
                                             ComboKouku.SelectedIndex = j;
