@@ -918,7 +918,7 @@ namespace VOL4_Win
                                     else
                                     {
                                         //潜堤物の番号を表示
-                                        int her = 1;  //line等の場合、表示しない(= 0)
+                                        int nosw = 1;  //line等の場合、表示しない(= 0)
                                         // The centred number in this branch is drawn only for Flg
                                         // 0 with vpic_sw set to 75.
                                         if (Flg == 0 && venv.vpic_sw == 75)
@@ -963,7 +963,7 @@ namespace VOL4_Win
                                                 xymax = (iys + iye) / 2 - (int)sz.Height / 2;
                                                 g.DrawString(str, fnt, pbrh, xymin, xymax);
 
-                                                her = 0;
+                                                nosw = 0;
                                             }
                                         }
 
@@ -978,7 +978,7 @@ namespace VOL4_Win
                                                 //円描画
                                                 g.FillEllipse(pbrh, x0 - 3, y0 - 3, 6, 6);
                                                 //潜堤物の番号を表示
-                                                if (vdsp.pnsw == 1 && her == 1)
+                                                if (vdsp.pnsw == 1 && nosw == 1)
                                                 {
                                                     str = bvd.no.ToString();
                                                     SizeF sz = g.MeasureString(str, fnt);
@@ -1000,7 +1000,7 @@ namespace VOL4_Win
                                                 //円描画
                                                 g.FillEllipse(pbrh, x0 - 3, y0 - 3, 6, 6);
                                                 //潜堤物の番号を表示
-                                                if (vdsp.pnsw == 1 && her == 1)
+                                                if (vdsp.pnsw == 1 && nosw == 1)
                                                 {
                                                     str = bvd.no.ToString();
                                                     SizeF sz = g.MeasureString(str, fnt);
@@ -1090,7 +1090,7 @@ namespace VOL4_Win
                                     else
                                     {
                                         //潜堤物の番号を表示
-                                        int her = 1; //line等の場合、表示しない(= 0)
+                                        int nosw = 1; //line等の場合、表示しない(= 0)
                                         if (Flg == 0 && venv.vpic_sw == 75)
                                         {
                                             if (vdc.calsw == 1)
@@ -1131,7 +1131,7 @@ namespace VOL4_Win
                                                 xymax = (iys + iye) / 2 - (int)sz.Height / 2;
                                                 g.DrawString(str, fnt, pbrh, xymin, xymax);
 
-                                                her = 0;
+                                                nosw = 0;
                                             }
                                         }
 
@@ -1146,7 +1146,7 @@ namespace VOL4_Win
                                                 //円描画
                                                 g.FillEllipse(pbrh, x0 - 3, y0 - 3, 6, 6);
                                                 //潜堤物の番号を表示
-                                                if (vdsp.pnsw == 1 && her == 1)
+                                                if (vdsp.pnsw == 1 && nosw == 1)
                                                 {
                                                     str = bvd.no.ToString();
                                                     SizeF sz = g.MeasureString(str, fnt);
@@ -1166,7 +1166,7 @@ namespace VOL4_Win
                                                 //円描画
                                                 g.FillEllipse(pbrh, x0 - 3, y0 - 3, 6, 6);
                                                 //潜堤物の番号を表示
-                                                if (vdsp.pnsw == 1 && her == 1)
+                                                if (vdsp.pnsw == 1 && nosw == 1)
                                                 {
                                                     str = bvd.no.ToString();
                                                     SizeF sz = g.MeasureString(str, fnt);
