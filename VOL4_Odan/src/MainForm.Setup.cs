@@ -40,13 +40,9 @@ namespace VOL4_Odan
             if (env.vdtch == 1)
             {
                 DialogResult ret = MessageBox.Show("ファイルが保存されていません。保存しますか?", "", MessageBoxButtons.YesNoCancel);
-                if (ret == DialogResult.Cancel)
-                {
-                    e.Cancel = true;
-                    return;
-                }
                 if (ret == DialogResult.Yes) OverWriteMenuItem_Click(sender, e);
-                if (ret == DialogResult.Yes && env.vdtch == 1)
+                // キャンセル、または保存されなかったときは閉じない
+                if (ret == DialogResult.Cancel || (ret == DialogResult.Yes && env.vdtch == 1))
                 {
                     e.Cancel = true;
                     return;
