@@ -113,6 +113,7 @@ namespace VOL4_Win
                             // in the background colour and the entry is removed again.
                             if (frm.ValueChange == 1)
                             {
+                                vkkg[venv.vreturn].pn = frm.kno;
                                 vdsp.kno = frm.kno;    //表示対象工区番号
                                 // The filter list is rebuilt from scratch with 全体 at index 0. If
                                 // the shown section number no longer appears, the selection stays
@@ -439,7 +440,7 @@ namespace VOL4_Win
                         img_st = 0;
                         MessageText("配置する枠の中心を指定して下さい。");
                         // Confirming the frame number stores it in venv.vkouku_no and in the
-                        // added frame's pn.
+                        // added frame's pn, and draws the frame as placed (style 3).
                         using (NoSetForm frm = new NoSetForm(this))
                         {
                             frm.venv = new envData(venv);
@@ -450,6 +451,7 @@ namespace VOL4_Win
                             {
                                 venv.vkouku_no = frm.kno;
                                 vdfrm[venv.vreturn].pn = frm.kno;
+                                dfrm_disp_g(vdfrm[venv.vreturn].pn, vdfrm[venv.vreturn].px, vdfrm[venv.vreturn].py, 3);
                                 venv.vdtch = 1;
                             }
                             else

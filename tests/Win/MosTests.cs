@@ -246,6 +246,21 @@ public class MosTests
         Assert.Equal(new[] { 0, 2 }, f.vst.Select(s => s.cn));
     }
 
+    // 図面>枠配置: the number typed at the right click goes into the new frame, which is drawn as placed (silver)
+    [Fact]
+    public void DrawingFramePlacedWithTypedNumber()
+    {
+        var pb = (PictureBox)typeof(MainForm).GetField("pictureBox1", NP).GetValue(f);
+        Cursor.Position = pb.PointToScreen(new Point(50, 50));
+        f.vdenv.icnt = 2; f.vdenv.jcnt = 2;
+        Mode(10, 0);
+        Click(0, 0);
+        using (Reply("3")) Click(0, 0, MouseButtons.Right);
+        Assert.Equal(3, f.vdfrm.Single().pn);
+        var bm = (Bitmap)pb.Image;
+        Assert.Contains(Enumerable.Range(0, 10000), k => bm.GetPixel(k % 100, k / 100).ToArgb() == Color.Silver.ToArgb());
+    }
+
     [Fact]
     public void MeshVolumeShown()
     {

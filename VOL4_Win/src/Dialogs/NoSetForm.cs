@@ -5,7 +5,6 @@ namespace VOL4_Win
 {
     /// <summary>
     /// 番号の入力 (工区番号・枠番号)。kno を受け取り、OK で入力した番号を kno に返す。
-    /// 工区 (venv.vpic_sw 52) では呼出し側が追加した vkkg の venv.vreturn 番目にも入れる (枠は呼出し側が書く)。
     /// </summary>
     public class NoSetForm : DialogBase
     {
@@ -24,9 +23,7 @@ namespace VOL4_Win
 
         protected override bool Accept()
         {
-            if (!Int(tk, out kno)) return false;
-            if (venv.vpic_sw == 52) owner.vkkg[venv.vreturn].pn = kno;
-            return true;
+            return Int(tk, out kno);
         }
     }
 
