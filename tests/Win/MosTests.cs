@@ -246,7 +246,7 @@ public class MosTests
         Assert.Equal(new[] { 0, 2 }, f.vst.Select(s => s.cn));
     }
 
-    // 図面>枠配置: the number typed at the right click goes into the new frame, which is drawn as placed (silver)
+    // 図面>枠配置: the number typed at the right click goes into the new frame, which is drawn as placed (the Mem_Color of style 3)
     [Fact]
     public void DrawingFramePlacedWithTypedNumber()
     {
@@ -258,7 +258,7 @@ public class MosTests
         using (Reply("3")) Click(0, 0, MouseButtons.Right);
         Assert.Equal(3, f.vdfrm.Single().pn);
         var bm = (Bitmap)pb.Image;
-        Assert.Contains(Enumerable.Range(0, 10000), k => bm.GetPixel(k % 100, k / 100).ToArgb() == Color.Silver.ToArgb());
+        Assert.Contains(Enumerable.Range(0, 10000), k => bm.GetPixel(k % 100, k / 100).ToArgb() == MainForm.dClr.Mem_Color.ToArgb());
     }
 
     [Fact]
